@@ -1,0 +1,21 @@
+using System;
+
+namespace LibreMetaverse
+{
+    public static partial class Genepool
+    {
+        public static readonly GenepoolArchetype[] Archetypes = Array.Empty<GenepoolArchetype>();
+
+        public static int FindIndex(string name)
+        {
+            for (var i = 0; i < Archetypes.Length; i++)
+            {
+                var a = Archetypes[i];
+                if (a.Name == name)
+                    return i;
+            }
+            return -1;
+        }
+
+    }
+}

@@ -1,0 +1,343 @@
+#pragma warning disable 618
+#pragma warning disable 612
+#pragma warning disable 414
+#pragma warning disable 168
+
+namespace MessagePack
+{
+    using global::System;
+    using global::MessagePack;
+
+    internal partial class GeneratedMessagePackResolver : global::MessagePack.IFormatterResolver
+    {
+        internal partial class LibreMetaverse
+        {
+            // LibreMetaverse.InventorySettings
+            internal sealed partial class InventorySettingsFormatter : global::MessagePack.Formatters.IMessagePackFormatter<global::LibreMetaverse.InventorySettings>
+            {
+                // TransactionID
+                private static global::System.ReadOnlySpan<byte> GetSpan_TransactionID() => new byte[] { 173, 84, 114, 97, 110, 115, 97, 99, 116, 105, 111, 110, 73, 68 };
+                // LastOwnerID
+                private static global::System.ReadOnlySpan<byte> GetSpan_LastOwnerID() => new byte[] { 171, 76, 97, 115, 116, 79, 119, 110, 101, 114, 73, 68 };
+                // UUID
+                private static global::System.ReadOnlySpan<byte> GetSpan_UUID() => new byte[] { 164, 85, 85, 73, 68 };
+                // ParentUUID
+                private static global::System.ReadOnlySpan<byte> GetSpan_ParentUUID() => new byte[] { 170, 80, 97, 114, 101, 110, 116, 85, 85, 73, 68 };
+                // Name
+                private static global::System.ReadOnlySpan<byte> GetSpan_Name() => new byte[] { 164, 78, 97, 109, 101 };
+                // OwnerID
+                private static global::System.ReadOnlySpan<byte> GetSpan_OwnerID() => new byte[] { 167, 79, 119, 110, 101, 114, 73, 68 };
+
+                public void Serialize(ref MessagePackWriter writer, global::LibreMetaverse.InventorySettings value, global::MessagePack.MessagePackSerializerOptions options)
+                {
+                    if (value == null)
+                    {
+                        writer.WriteNil();
+                        return;
+                    }
+
+                    var formatterResolver = options.Resolver;
+                    writer.WriteMapHeader(18);
+                    writer.WriteRaw(GetSpan_AssetUUID());
+                    formatterResolver.GetFormatterWithVerify<global::LibreMetaverse.UUID>().Serialize(ref writer, value.AssetUUID, options);
+                    writer.WriteRaw(GetSpan_Permissions());
+                    formatterResolver.GetFormatterWithVerify<global::LibreMetaverse.Permissions>().Serialize(ref writer, value.Permissions, options);
+                    writer.WriteRaw(GetSpan_AssetType());
+                    formatterResolver.GetFormatterWithVerify<global::LibreMetaverse.AssetType>().Serialize(ref writer, value.AssetType, options);
+                    writer.WriteRaw(GetSpan_InventoryType());
+                    formatterResolver.GetFormatterWithVerify<global::LibreMetaverse.InventoryType>().Serialize(ref writer, value.InventoryType, options);
+                    writer.WriteRaw(GetSpan_CreatorID());
+                    formatterResolver.GetFormatterWithVerify<global::LibreMetaverse.UUID>().Serialize(ref writer, value.CreatorID, options);
+                    writer.WriteRaw(GetSpan_Description());
+                    formatterResolver.GetFormatterWithVerify<string>().Serialize(ref writer, value.Description, options);
+                    writer.WriteRaw(GetSpan_GroupID());
+                    formatterResolver.GetFormatterWithVerify<global::LibreMetaverse.UUID>().Serialize(ref writer, value.GroupID, options);
+                    writer.WriteRaw(GetSpan_GroupOwned());
+                    writer.Write(value.GroupOwned);
+                    writer.WriteRaw(GetSpan_SalePrice());
+                    writer.Write(value.SalePrice);
+                    writer.WriteRaw(GetSpan_SaleType());
+                    formatterResolver.GetFormatterWithVerify<global::LibreMetaverse.SaleType>().Serialize(ref writer, value.SaleType, options);
+                    writer.WriteRaw(GetSpan_Flags());
+                    writer.Write(value.Flags);
+                    writer.WriteRaw(GetSpan_CreationDate());
+                    formatterResolver.GetFormatterWithVerify<global::System.DateTime>().Serialize(ref writer, value.CreationDate, options);
+                    writer.WriteRaw(GetSpan_TransactionID());
+                    formatterResolver.GetFormatterWithVerify<global::LibreMetaverse.UUID>().Serialize(ref writer, value.TransactionID, options);
+                    writer.WriteRaw(GetSpan_LastOwnerID());
+                    formatterResolver.GetFormatterWithVerify<global::LibreMetaverse.UUID>().Serialize(ref writer, value.LastOwnerID, options);
+                    writer.WriteRaw(GetSpan_UUID());
+                    formatterResolver.GetFormatterWithVerify<global::LibreMetaverse.UUID>().Serialize(ref writer, value.UUID, options);
+                    writer.WriteRaw(GetSpan_ParentUUID());
+                    formatterResolver.GetFormatterWithVerify<global::LibreMetaverse.UUID>().Serialize(ref writer, value.ParentUUID, options);
+                    writer.WriteRaw(GetSpan_Name());
+                    formatterResolver.GetFormatterWithVerify<string>().Serialize(ref writer, value.Name, options);
+                    writer.WriteRaw(GetSpan_OwnerID());
+                    formatterResolver.GetFormatterWithVerify<global::LibreMetaverse.UUID>().Serialize(ref writer, value.OwnerID, options);
+                }
+
+                public global::LibreMetaverse.InventorySettings Deserialize(ref MessagePackReader reader, global::MessagePack.MessagePackSerializerOptions options)
+                {
+                    if (reader.TryReadNil())
+                    {
+                        return null;
+                    }
+
+                    options.Security.DepthStep(ref reader);
+                    var formatterResolver = options.Resolver;
+                    var length = reader.ReadMapHeader();
+                    var __AssetUUID__ = default(bool); var __AssetUUID__b__ = default(global::LibreMetaverse.UUID);
+                    var __Permissions__ = default(bool); var __Permissions__b__ = default(global::LibreMetaverse.Permissions);
+                    var __AssetType__ = default(bool); var __AssetType__b__ = default(global::LibreMetaverse.AssetType);
+                    var __InventoryType__ = default(bool); var __InventoryType__b__ = default(global::LibreMetaverse.InventoryType);
+                    var __CreatorID__ = default(bool); var __CreatorID__b__ = default(global::LibreMetaverse.UUID);
+                    var __Description__ = default(bool); var __Description__b__ = default(string);
+                    var __GroupID__ = default(bool); var __GroupID__b__ = default(global::LibreMetaverse.UUID);
+                    var __GroupOwned__ = default(bool); var __GroupOwned__b__ = default(bool);
+                    var __SalePrice__ = default(bool); var __SalePrice__b__ = default(int);
+                    var __SaleType__ = default(bool); var __SaleType__b__ = default(global::LibreMetaverse.SaleType);
+                    var __Flags__ = default(bool); var __Flags__b__ = default(uint);
+                    var __CreationDate__ = default(bool); var __CreationDate__b__ = default(global::System.DateTime);
+                    var __TransactionID__ = default(bool); var __TransactionID__b__ = default(global::LibreMetaverse.UUID);
+                    var __LastOwnerID__ = default(bool); var __LastOwnerID__b__ = default(global::LibreMetaverse.UUID);
+                    var __UUID__ = default(global::LibreMetaverse.UUID);
+                    var __ParentUUID__ = default(bool); var __ParentUUID__b__ = default(global::LibreMetaverse.UUID);
+                    var __Name__ = default(bool); var __Name__b__ = default(string);
+                    var __OwnerID__ = default(bool); var __OwnerID__b__ = default(global::LibreMetaverse.UUID);
+
+                    for (int i = 0; i < length; i++)
+                    {
+                        var stringKey = global::MessagePack.Internal.CodeGenHelpers.ReadStringSpan(ref reader);
+                        var keyLen = stringKey.Length;
+                        switch (keyLen)
+                        {
+                            case 4:
+                                switch (global::MessagePack.Internal.AutomataKeyGen.GetKey(ref stringKey))
+                                {
+                                    case 1145656661UL: // UUID
+                                        __UUID__ = formatterResolver.GetFormatterWithVerify<global::LibreMetaverse.UUID>().Deserialize(ref reader, options);
+                                        continue;
+                                    case 1701667150UL: // Name
+                                        __Name__ = true; __Name__b__ = formatterResolver.GetFormatterWithVerify<string>().Deserialize(ref reader, options);
+                                        continue;
+                                }
+                                break;
+                            case 5:
+                                switch (global::MessagePack.Internal.AutomataKeyGen.GetKey(ref stringKey))
+                                {
+                                    case 495655676998UL: // Flags
+                                        __Flags__ = true; __Flags__b__ = reader.ReadUInt32();
+                                        continue;
+                                }
+                                break;
+                            case 7:
+                                switch (global::MessagePack.Internal.AutomataKeyGen.GetKey(ref stringKey))
+                                {
+                                    case 19221045771727431UL: // GroupID
+                                        __GroupID__ = true; __GroupID__b__ = formatterResolver.GetFormatterWithVerify<global::LibreMetaverse.UUID>().Deserialize(ref reader, options);
+                                        continue;
+                                    case 19221054093162319UL: // OwnerID
+                                        __OwnerID__ = true; __OwnerID__b__ = formatterResolver.GetFormatterWithVerify<global::LibreMetaverse.UUID>().Deserialize(ref reader, options);
+                                        continue;
+                                }
+                                break;
+                            case 8:
+                                switch (global::MessagePack.Internal.AutomataKeyGen.GetKey(ref stringKey))
+                                {
+                                    case 7309475598608130387UL: // SaleType
+                                        __SaleType__ = true; __SaleType__b__ = formatterResolver.GetFormatterWithVerify<global::LibreMetaverse.SaleType>().Deserialize(ref reader, options);
+                                        continue;
+                                }
+                                break;
+                            case 9:
+                                switch (global::MessagePack.Internal.AutomataKeyGen.GetKey(ref stringKey))
+                                {
+                                    case 5284223696195777345UL: // AssetUUID
+                                        if (stringKey[0] != 'D') break;
+                                        __AssetUUID__ = true; __AssetUUID__b__ = formatterResolver.GetFormatterWithVerify<global::LibreMetaverse.UUID>().Deserialize(ref reader, options);
+                                        continue;
+                                    case 5292415057754681923UL: // CreatorID
+                                        if (stringKey[0] != 'D') break;
+                                        __CreatorID__ = true; __CreatorID__b__ = formatterResolver.GetFormatterWithVerify<global::LibreMetaverse.UUID>().Deserialize(ref reader, options);
+                                        continue;
+                                    case 7163382371934036307UL: // SalePrice
+                                        if (stringKey[0] != 'e') break;
+                                        __SalePrice__ = true; __SalePrice__b__ = reader.ReadInt32();
+                                        continue;
+                                    case 8104601863324922689UL: // AssetType
+                                        if (stringKey[0] != 'e') break;
+                                        __AssetType__ = true; __AssetType__b__ = formatterResolver.GetFormatterWithVerify<global::LibreMetaverse.AssetType>().Deserialize(ref reader, options);
+                                        continue;
+                                }
+                                break;
+                            case 10:
+                                switch (global::MessagePack.Internal.AutomataKeyGen.GetKey(ref stringKey))
+                                {
+                                    case 6148948883741499728UL: // ParentUUID
+                                        if (global::MessagePack.Internal.AutomataKeyGen.GetKey(ref stringKey) != 17481UL) break;
+                                        __ParentUUID__ = true; __ParentUUID__b__ = formatterResolver.GetFormatterWithVerify<global::LibreMetaverse.UUID>().Deserialize(ref reader, options);
+                                        continue;
+                                    case 7959918210825810503UL: // GroupOwned
+                                        if (global::MessagePack.Internal.AutomataKeyGen.GetKey(ref stringKey) != 25701UL) break;
+                                        __GroupOwned__ = true; __GroupOwned__b__ = reader.ReadBoolean();
+                                        continue;
+                                }
+                                break;
+                            case 11:
+                                switch (global::MessagePack.Internal.AutomataKeyGen.GetKey(ref stringKey))
+                                {
+                                    case 7308910428408734028UL: // LastOwnerID
+                                        if (global::MessagePack.Internal.AutomataKeyGen.GetKey(ref stringKey) != 4475250UL) break;
+                                        __LastOwnerID__ = true; __LastOwnerID__b__ = formatterResolver.GetFormatterWithVerify<global::LibreMetaverse.UUID>().Deserialize(ref reader, options);
+                                        continue;
+                                    case 7598543892949132624UL: // Permissions
+                                        if (global::MessagePack.Internal.AutomataKeyGen.GetKey(ref stringKey) != 7564911UL) break;
+                                        __Permissions__ = true; __Permissions__b__ = formatterResolver.GetFormatterWithVerify<global::LibreMetaverse.Permissions>().Deserialize(ref reader, options);
+                                        continue;
+                                    case 8390322045806929220UL: // Description
+                                        if (global::MessagePack.Internal.AutomataKeyGen.GetKey(ref stringKey) != 7237481UL) break;
+                                        __Description__ = true; __Description__b__ = formatterResolver.GetFormatterWithVerify<string>().Deserialize(ref reader, options);
+                                        continue;
+                                }
+                                break;
+                            case 12:
+                                if (!stringKey.SequenceEqual(GetSpan_CreationDate().Slice(1))) break;
+                                __CreationDate__ = true; __CreationDate__b__ = formatterResolver.GetFormatterWithVerify<global::System.DateTime>().Deserialize(ref reader, options);
+                                continue;
+                            case 13:
+                                switch (global::MessagePack.Internal.AutomataKeyGen.GetKey(ref stringKey))
+                                {
+                                    case 8245937460236152393UL: // InventoryType
+                                        if (global::MessagePack.Internal.AutomataKeyGen.GetKey(ref stringKey) != 435678696569UL) break;
+                                        __InventoryType__ = true; __InventoryType__b__ = formatterResolver.GetFormatterWithVerify<global::LibreMetaverse.InventoryType>().Deserialize(ref reader, options);
+                                        continue;
+                                    case 8386654079495008852UL: // TransactionID
+                                        if (global::MessagePack.Internal.AutomataKeyGen.GetKey(ref stringKey) != 293289750377UL) break;
+                                        __TransactionID__ = true; __TransactionID__b__ = formatterResolver.GetFormatterWithVerify<global::LibreMetaverse.UUID>().Deserialize(ref reader, options);
+                                        continue;
+                                }
+                                break;
+                        }
+
+                        reader.Skip();
+                    }
+
+                    var ____result = new global::LibreMetaverse.InventorySettings(__UUID__);
+                    if (__AssetUUID__) ____result.AssetUUID = __AssetUUID__b__;
+                    if (__Permissions__) ____result.Permissions = __Permissions__b__;
+                    if (__AssetType__) ____result.AssetType = __AssetType__b__;
+                    if (__InventoryType__) ____result.InventoryType = __InventoryType__b__;
+                    if (__CreatorID__) ____result.CreatorID = __CreatorID__b__;
+                    if (__Description__) ____result.Description = __Description__b__;
+                    if (__GroupID__) ____result.GroupID = __GroupID__b__;
+                    if (__GroupOwned__) ____result.GroupOwned = __GroupOwned__b__;
+                    if (__SalePrice__) ____result.SalePrice = __SalePrice__b__;
+                    if (__SaleType__) ____result.SaleType = __SaleType__b__;
+                    if (__Flags__) ____result.Flags = __Flags__b__;
+                    if (__CreationDate__) ____result.CreationDate = __CreationDate__b__;
+                    if (__TransactionID__) ____result.TransactionID = __TransactionID__b__;
+                    if (__LastOwnerID__) ____result.LastOwnerID = __LastOwnerID__b__;
+                    if (__ParentUUID__) ____result.ParentUUID = __ParentUUID__b__;
+                    if (__Name__) ____result.Name = __Name__b__;
+                    if (__OwnerID__) ____result.OwnerID = __OwnerID__b__;
+                    reader.Depth--;
+                    return ____result;
+                }
+            }
+
+            // LibreMetaverse.InventorySnapshot
+            internal sealed partial class InventorySnapshotFormatter : global::MessagePack.Formatters.IMessagePackFormatter<global::LibreMetaverse.InventorySnapshot>
+            {
+                // AssetUUID
+                private static global::System.ReadOnlySpan<byte> GetSpan_AssetUUID() => new byte[] { 169, 65, 115, 115, 101, 116, 85, 85, 73, 68 };
+                // Permissions
+                private static global::System.ReadOnlySpan<byte> GetSpan_Permissions() => new byte[] { 171, 80, 101, 114, 109, 105, 115, 115, 105, 111, 110, 115 };
+                // AssetType
+                private static global::System.ReadOnlySpan<byte> GetSpan_AssetType() => new byte[] { 169, 65, 115, 115, 101, 116, 84, 121, 112, 101 };
+                // InventoryType
+                private static global::System.ReadOnlySpan<byte> GetSpan_InventoryType() => new byte[] { 173, 73, 110, 118, 101, 110, 116, 111, 114, 121, 84, 121, 112, 101 };
+                // CreatorID
+                private static global::System.ReadOnlySpan<byte> GetSpan_CreatorID() => new byte[] { 169, 67, 114, 101, 97, 116, 111, 114, 73, 68 };
+                // Description
+                private static global::System.ReadOnlySpan<byte> GetSpan_Description() => new byte[] { 171, 68, 101, 115, 99, 114, 105, 112, 116, 105, 111, 110 };
+                // GroupID
+                private static global::System.ReadOnlySpan<byte> GetSpan_GroupID() => new byte[] { 167, 71, 114, 111, 117, 112, 73, 68 };
+                // GroupOwned
+                private static global::System.ReadOnlySpan<byte> GetSpan_GroupOwned() => new byte[] { 170, 71, 114, 111, 117, 112, 79, 119, 110, 101, 100 };
+                // SalePrice
+                private static global::System.ReadOnlySpan<byte> GetSpan_SalePrice() => new byte[] { 169, 83, 97, 108, 101, 80, 114, 105, 99, 101 };
+                // SaleType
+                private static global::System.ReadOnlySpan<byte> GetSpan_SaleType() => new byte[] { 168, 83, 97, 108, 101, 84, 121, 112, 101 };
+                // Flags
+                private static global::System.ReadOnlySpan<byte> GetSpan_Flags() => new byte[] { 165, 70, 108, 97, 103, 115 };
+                // CreationDate
+                private static global::System.ReadOnlySpan<byte> GetSpan_CreationDate() => new byte[] { 172, 67, 114, 101, 97, 116, 105, 111, 110, 68, 97, 116, 101 };
+                // TransactionID
+                private static global::System.ReadOnlySpan<byte> GetSpan_TransactionID() => new byte[] { 173, 84, 114, 97, 110, 115, 97, 99, 116, 105, 111, 110, 73, 68 };
+                // LastOwnerID
+                private static global::System.ReadOnlySpan<byte> GetSpan_LastOwnerID() => new byte[] { 171, 76, 97, 115, 116, 79, 119, 110, 101, 114, 73, 68 };
+                // UUID
+                private static global::System.ReadOnlySpan<byte> GetSpan_UUID() => new byte[] { 164, 85, 85, 73, 68 };
+                // ParentUUID
+                private static global::System.ReadOnlySpan<byte> GetSpan_ParentUUID() => new byte[] { 170, 80, 97, 114, 101, 110, 116, 85, 85, 73, 68 };
+                // Name
+                private static global::System.ReadOnlySpan<byte> GetSpan_Name() => new byte[] { 164, 78, 97, 109, 101 };
+                // OwnerID
+                private static global::System.ReadOnlySpan<byte> GetSpan_OwnerID() => new byte[] { 167, 79, 119, 110, 101, 114, 73, 68 };
+
+                public void Serialize(ref MessagePackWriter writer, global::LibreMetaverse.InventorySnapshot value, global::MessagePack.MessagePackSerializerOptions options)
+                {
+                    if (value == null)
+                    {
+                        writer.WriteNil();
+                        return;
+                    }
+
+                    var formatterResolver = options.Resolver;
+                    writer.WriteMapHeader(18);
+                    writer.WriteRaw(GetSpan_AssetUUID());
+                    formatterResolver.GetFormatterWithVerify<global::LibreMetaverse.UUID>().Serialize(ref writer, value.AssetUUID, options);
+                    writer.WriteRaw(GetSpan_Permissions());
+                    formatterResolver.GetFormatterWithVerify<global::LibreMetaverse.Permissions>().Serialize(ref writer, value.Permissions, options);
+                    writer.WriteRaw(GetSpan_AssetType());
+                    formatterResolver.GetFormatterWithVerify<global::LibreMetaverse.AssetType>().Serialize(ref writer, value.AssetType, options);
+                    writer.WriteRaw(GetSpan_InventoryType());
+                    formatterResolver.GetFormatterWithVerify<global::LibreMetaverse.InventoryType>().Serialize(ref writer, value.InventoryType, options);
+                    writer.WriteRaw(GetSpan_CreatorID());
+                    formatterResolver.GetFormatterWithVerify<global::LibreMetaverse.UUID>().Serialize(ref writer, value.CreatorID, options);
+                    writer.WriteRaw(GetSpan_Description());
+                    formatterResolver.GetFormatterWithVerify<string>().Serialize(ref writer, value.Description, options);
+                    writer.WriteRaw(GetSpan_GroupID());
+                    formatterResolver.GetFormatterWithVerify<global::LibreMetaverse.UUID>().Serialize(ref writer, value.GroupID, options);
+                    writer.WriteRaw(GetSpan_GroupOwned());
+                    writer.Write(value.GroupOwned);
+                    writer.WriteRaw(GetSpan_SalePrice());
+                    writer.Write(value.SalePrice);
+                    writer.WriteRaw(GetSpan_SaleType());
+                    formatterResolver.GetFormatterWithVerify<global::LibreMetaverse.SaleType>().Serialize(ref writer, value.SaleType, options);
+                    writer.WriteRaw(GetSpan_Flags());
+                    writer.Write(value.Flags);
+                    writer.WriteRaw(GetSpan_CreationDate());
+                    formatterResolver.GetFormatterWithVerify<global::System.DateTime>().Serialize(ref writer, value.CreationDate, options);
+                    writer.WriteRaw(GetSpan_TransactionID());
+                    formatterResolver.GetFormatterWithVerify<global::LibreMetaverse.UUID>().Serialize(ref writer, value.TransactionID, options);
+                    writer.WriteRaw(GetSpan_LastOwnerID());
+                    formatterResolver.GetFormatterWithVerify<global::LibreMetaverse.UUID>().Serialize(ref writer, value.LastOwnerID, options);
+                    writer.WriteRaw(GetSpan_UUID());
+                    formatterResolver.GetFormatterWithVerify<global::LibreMetaverse.UUID>().Serialize(ref writer, value.UUID, options);
+                    writer.WriteRaw(GetSpan_ParentUUID());
+                    formatterResolver.GetFormatterWithVerify<global::LibreMetaverse.UUID>().Serialize(ref writer, value.ParentUUID, options);
+                    writer.WriteRaw(GetSpan_Name());
+                    formatterResolver.GetFormatterWithVerify<string>().Serialize(ref writer, value.Name, options);
+                    writer.WriteRaw(GetSpan_OwnerID());
+                    formatterResolver.GetFormatterWithVerify<global::LibreMetaverse.UUID>().Serialize(ref writer, value.OwnerID, options);
+                }
+            }
+        }
+    }
+}
+
+#pragma warning restore 168
+#pragma warning restore 414
+#pragma warning restore 618
+#pragma warning restore 612

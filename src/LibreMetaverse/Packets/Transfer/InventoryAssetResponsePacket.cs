@@ -1,0 +1,277 @@
+using System;
+using System.Text;
+using System.Net.Sockets;
+using LibreMetaverse.StructuredData;
+using LibreMetaverse;
+using LibreMetaverse.Packets;
+
+namespace LibreMetaverse.Packets
+{
+    public sealed class InventoryAssetResponsePacket : Packet
+    {
+        public QueryDataBlock QueryData;
+        public override int Length
+        {
+            get
+            {
+                int length = 10;
+                if (this.QueryData != null) { length += this.QueryData.Length; }
+                return length;
+            }
+        }
+
+        public InventoryAssetResponsePacket()
+        {
+            this.HasVariableBlocks = false;
+            this.Type = PacketType.InventoryAssetResponse;
+            this.Header = new Header();
+            this.Header.Frequency = PacketFrequency.Low;
+            this.Header.ID = 283;
+            this.Header.Reliable = true;
+            this.Header.Zerocoded = false;
+            this.QueryData = new QueryDataBlock();
+
+        }
+
+        public InventoryAssetResponsePacket(byte[] bytes, ref int i) : this()
+        {
+            int packetEnd = bytes.Length - 1;
+            FromBytes(bytes, ref i, ref packetEnd, null);
+        }
+
+        public InventoryAssetResponsePacket(Header head, byte[] bytes, ref int i) : this()
+        {
+            int packetEnd = bytes.Length - 1;
+            FromBytes(head, bytes, ref i, ref packetEnd);
+        }
+
+        public override void FromBytes(byte[] bytes, ref int i, ref int packetEnd, byte[] zeroBuffer)
+        {
+            this.Header.FromBytes(bytes, ref i, ref packetEnd);
+            if (this.Header.Zerocoded && zeroBuffer != null)
+            {
+                packetEnd = Helpers.ZeroDecode(bytes, packetEnd + 1, zeroBuffer);
+                packetEnd -= 1;
+                bytes = zeroBuffer;
+            }
+            if (this.QueryData == null)
+            {
+                this.QueryData = new QueryDataBlock();
+            }
+            this.QueryData.FromBytes(bytes, ref i);
+
+        }
+
+        public override void FromBytes(Header header, byte[] bytes, ref int i, ref int packetEnd)
+        {
+            this.Header = header;
+            if (this.QueryData == null)
+            {
+                this.QueryData = new QueryDataBlock();
+            }
+            this.QueryData.FromBytes(bytes, ref i);
+
+        }
+
+
+
+
+        public override byte[] ToBytes()
+        {
+            int length = 10;
+            if (this.QueryData != null) { length += this.QueryData.Length; }
+            if (this.Header.AckList != null && this.Header.AckList.Length > 0) { length += this.Header.AckList.Length * 4 + 1; }
+            byte[] bytes = new byte[length];
+            int i = 0;
+            this.Header.ToBytes(bytes, ref i);
+            if (this.QueryData != null)
+            {
+                this.QueryData.ToBytes(bytes, ref i);
+            }
+            if (this.Header.AckList != null && this.Header.AckList.Length > 0)
+            {
+                this.Header.AcksToBytes(bytes, ref i);
+            }
+            return bytes;
+        }
+
+        public override byte[][] ToBytesMultiple()
+        {
+            return new byte[][] { ToBytes() };
+        }
+        public override bool UsesBufferPooling => true;
+
+        public override byte[] ToBytes(LibreMetaverse.Interfaces.IByteBufferPool pool, ref int size)
+        {
+            int length = 10;
+            if (this.QueryData != null) { length += this.QueryData.Length; }
+            if (this.Header.AckList != null && this.Header.AckList.Length > 0) { length += this.Header.AckList.Length * 4 + 1; }
+            size = length;
+            byte[] bytes = pool.LeaseBytes(length);
+            int i = 0;
+            this.Header.ToBytes(bytes, ref i);
+            if (this.QueryData != null)
+            {
+                this.QueryData.ToBytes(bytes, ref i);
+            }
+            if (this.Header.AckList != null && this.Header.AckList.Length > 0)
+            {
+                this.Header.AcksToBytes(bytes, ref i);
+            }
+            return bytes;
+        }
+
+        public override byte[][] ToBytesMultiple(LibreMetaverse.Interfaces.IByteBufferPool pool, out int[] sizes)
+        {
+            var arr = ToBytesMultiple();
+            sizes = new int[arr.Length];
+            for (int k = 0; k < arr.Length; k++) { sizes[k] = arr[k].Length; }
+            return arr;
+        }
+
+
+
+
+        public override OSDMap PacketToOSD()
+        {
+            OSDMap body = new OSDMap();
+            OSDArray QueryDataArray = new OSDArray(1);
+            QueryDataArray.Add(this.QueryData != null ? this.QueryData.ToOSD() : new OSDMap());
+            body["QueryData"] = QueryDataArray;
+            return body;
+        }
+
+        public override void PacketFromOSD(OSDMap _body)
+        {
+            OSD tmp;
+            if (_body.TryGetValue("QueryData", out tmp))
+            {
+                {
+                    OSDArray array = tmp as OSDArray;
+                    if (array != null && array.Count > 0 && array[0] is OSDMap)
+                    {
+                        if (this.QueryData == null)
+                        {
+                            this.QueryData = new QueryDataBlock();
+                        }
+                        this.QueryData.FromOSD((OSDMap)array[0]);
+                    }
+                }
+            }
+        }
+
+        internal override void DecodePayload(ref StringBuilder _result)
+        {
+            string _pktName = this.Type.ToString();
+
+            _result.AppendFormat("{0,30}\n", "-- QueryData --");
+            if (this.QueryData != null)
+            {
+                this.QueryData.DecodeBlock(_pktName, "QueryData", ref _result);
+            }
+
+        }
+
+
+
+        public sealed class QueryDataBlock : PacketBlock
+        {
+
+            public UUID QueryID;
+            public UUID AssetID;
+            public bool IsReadable;
+
+            public override int Length
+            {
+                get
+                {
+                    return 33;
+                }
+            }
+
+
+
+
+            public QueryDataBlock() { }
+            public QueryDataBlock(byte[] bytes, ref int i) { FromBytes(bytes, ref i); }
+            public override void FromBytes(byte[] bytes, ref int i)
+            {
+                try
+                {
+                    this.QueryID = new UUID(bytes, i); i += 16;
+                    this.AssetID = new UUID(bytes, i); i += 16;
+                    this.IsReadable = bytes[i++] != 0;
+                }
+                catch (System.Exception)
+                {
+                    throw new MalformedDataException();
+                }
+            }
+
+            public override void ToBytes(byte[] bytes, ref int i)
+            {
+                GeneratedEnsure.EnsureRemaining(bytes, i, 16, "QueryID"); this.QueryID.ToBytes(bytes, i); i += 16;
+                GeneratedEnsure.EnsureRemaining(bytes, i, 16, "AssetID"); this.AssetID.ToBytes(bytes, i); i += 16;
+                bytes[i++] = (byte)(this.IsReadable ? 1 : 0);
+            }
+
+
+            public OSDMap ToOSD()
+            {
+                OSDMap map = new OSDMap();
+                map["QueryID"] = OSD.FromUUID(this.QueryID);
+                map["AssetID"] = OSD.FromUUID(this.AssetID);
+                map["IsReadable"] = OSD.FromBoolean(this.IsReadable);
+                return map;
+            }
+
+            public void FromOSD(OSDMap _map)
+            {
+                OSD tmp;
+                if (_map.TryGetValue("QueryID", out tmp))
+                {
+                    this.QueryID = tmp.AsUUID();
+                }
+                if (_map.TryGetValue("AssetID", out tmp))
+                {
+                    this.AssetID = tmp.AsUUID();
+                }
+                if (_map.TryGetValue("IsReadable", out tmp))
+                {
+                    this.IsReadable = tmp.AsBoolean();
+                }
+            }
+
+            internal void DecodeBlock(string _pktName, string _blockName, ref StringBuilder _result)
+            {
+                string val;
+                if (PacketDecoder.TrySpecialDecode($"{_pktName}.{_blockName}.QueryID", this.QueryID, out val))
+                {
+                    _result.AppendLine(val);
+                }
+                else
+                {
+                    _result.AppendFormat("{0,30}: {1,-40} [{2}]\n", "QueryID", this.QueryID, "UUID");
+                }
+                if (PacketDecoder.TrySpecialDecode($"{_pktName}.{_blockName}.AssetID", this.AssetID, out val))
+                {
+                    _result.AppendLine(val);
+                }
+                else
+                {
+                    _result.AppendFormat("{0,30}: {1,-40} [{2}]\n", "AssetID", this.AssetID, "UUID");
+                }
+                if (PacketDecoder.TrySpecialDecode($"{_pktName}.{_blockName}.IsReadable", this.IsReadable, out val))
+                {
+                    _result.AppendLine(val);
+                }
+                else
+                {
+                    _result.AppendFormat("{0,30}: {1,-40} [{2}]\n", "IsReadable", this.IsReadable, "bool");
+                }
+            }
+
+        }
+
+    }
+}
