@@ -4,8 +4,8 @@ namespace LibreMetaverse.Packets
     {
         public sealed class AgentDataBlock : PacketBlock
         {
-            public OpenMetaverse.UUID AgentID;
-            public OpenMetaverse.UUID SessionID;
+            public UUID AgentID;
+            public UUID SessionID;
 
             public override int Length => 32;
 
@@ -16,9 +16,9 @@ namespace LibreMetaverse.Packets
             {
                 try
                 {
-                    AgentID = new OpenMetaverse.UUID(bytes, i);
+                    AgentID = new UUID(bytes, i);
                     i += 16;
-                    SessionID = new OpenMetaverse.UUID(bytes, i);
+                    SessionID = new UUID(bytes, i);
                     i += 16;
                 }
                 catch (System.Exception) { throw new MalformedDataException(); }
