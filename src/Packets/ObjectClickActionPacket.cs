@@ -14,7 +14,7 @@ namespace LibreMetaverse.Packets
         {
             get
             {
-                int length = 11;
+                int length = 10;
                 if (AgentData != null) { length += AgentData.Length; }
                 if (ObjectData != null)
                 {

@@ -159,7 +159,7 @@ namespace LibreMetaverse.Packets
 
         public override int Length {
             get {
-                int length = 11;
+                int length = 10;
 
                 if (this.AgentData != null) { length += this.AgentData.Length; }
                 if (this.ObjectData != null)
@@ -597,7 +597,7 @@ namespace LibreMetaverse.Packets
 
         public override int Length {
             get {
-                int length = 11;
+                int length = 10;
 
                 if (this.AgentData != null) { length += this.AgentData.Length; }
                 if (this.ObjectData != null)

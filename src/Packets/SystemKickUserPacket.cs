@@ -18,7 +18,7 @@ namespace LibreMetaverse.Packets
 		{
 			get
 			{
-				int length = 11;
+				int length = 10;
 				if (AgentInfo != null)
 				{
 					length++;

@@ -25,8 +25,10 @@ namespace LibreMetaverse.Tests
             {
                 if (f.FieldType.IsArray)
                 {
-                    var blocks = Array.CreateInstance(f.FieldType.GetElementType(), count);
-                    for (int b = 0; b < count; b++)
+                    // A block of fixed count comes with its count of blocks; a variable one, empty
+                    int n = f.GetValue(packet) is Array { Length: > 0 } fixedBlocks ? fixedBlocks.Length : count;
+                    var blocks = Array.CreateInstance(f.FieldType.GetElementType(), n);
+                    for (int b = 0; b < n; b++)
                         blocks.SetValue(FilledBlock(f.FieldType.GetElementType(), ref seed), b);
                     f.SetValue(packet, blocks);
                 }

@@ -13,11 +13,10 @@ namespace LibreMetaverse.Tests
         {
             var packet = PacketSamples.Filled(type);
             byte[] bytes = packet.ToBytes();
-            Assert.Equal(packet.Length, bytes.Length);
-
             int i = 0;
             var decoded = (Packet)Activator.CreateInstance(type, bytes, i);
             PacketSamples.AssertSameBlocks(packet, decoded);
+            Assert.Equal(bytes.Length, packet.Length);
         }
     }
 }

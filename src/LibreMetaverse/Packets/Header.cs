@@ -9,7 +9,7 @@ namespace LibreMetaverse.Packets
     /// sets. Acknowledgements may follow the body: big-endian uints and, last,
     /// their count.
     /// </summary>
-    public class Header
+    public struct Header
     {
         public bool Reliable;
         public bool Resent;
@@ -19,7 +19,7 @@ namespace LibreMetaverse.Packets
         public ushort ID;
         public PacketFrequency Frequency;
         /// <summary>Sequence numbers this datagram acknowledges</summary>
-        public uint[] AckList = Array.Empty<uint>();
+        public uint[] AckList;
 
         /// <summary>Count of header bytes for the frequency</summary>
         public int Length => Frequency == PacketFrequency.Low ? 10 : Frequency == PacketFrequency.Medium ? 8 : 7;

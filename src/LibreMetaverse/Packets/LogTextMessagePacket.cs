@@ -132,7 +132,7 @@ namespace LibreMetaverse.Packets
         {
             get
             {
-                int length = 11;
+                int length = 10;
                 if (DataBlock != null) { length++; for (int j = 0; j < DataBlock.Length; j++) { if (DataBlock[j] != null) { length += DataBlock[j].Length; } } } else { length++; }
                 return length;
             }

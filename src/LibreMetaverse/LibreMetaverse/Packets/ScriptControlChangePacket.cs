@@ -15,7 +15,7 @@ namespace LibreMetaverse.Packets
         {
             get
             {
-                int length = 11;
+                int length = 10;
                 if (Data != null)
                 {
                     length++;

@@ -8,7 +8,7 @@ namespace LibreMetaverse.Packets
         public PreloadSoundPacket.DataBlockBlock[] DataBlock;
         public override int Length
         {
-            get{int length = 9;
+            get{int length = 8;
                     if (DataBlock != null) { length++; for (int k = 0; k < DataBlock.Length; k++) { if (DataBlock[k] != null) {length += DataBlock[k].Length;}} }
                     else {length++; }
             return length;

@@ -153,7 +153,7 @@ namespace LibreMetaverse.Packets
         {
             get
             {
-                int length = 11;
+                int length = 10;
                 if (AgentData != null) { length += AgentData.Length; }
                 if (ObjectData != null)
                 {
@@ -470,7 +470,7 @@ namespace LibreMetaverse.Packets
         {
             get
             {
-                int length = 11;
+                int length = 10;
                 if (AgentData != null) { length += AgentData.Length; }
                 if (ObjectData != null)
                 {

@@ -13,7 +13,7 @@ namespace LibreMetaverse.Packets
         {
             get
             {
-                int length = 11;
+                int length = 10;
                 if (AgentData != null) { length += AgentData.Length; }
                 if (InventoryData != null)
                 {
