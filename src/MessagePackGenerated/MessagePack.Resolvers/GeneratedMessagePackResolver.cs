@@ -22,6 +22,73 @@ namespace MessagePack
         {
             internal sealed partial class @InventoryNotecardFormatter : global::MessagePack.Formatters.IMessagePackFormatter<global::LibreMetaverse.InventoryNotecard>
             {
+                private static global::System.ReadOnlySpan<byte> GetSpan_AssetUUID() => new byte[1 + 9] { 169, 65, 115, 115, 101, 116, 85, 85, 73, 68 };
+                private static global::System.ReadOnlySpan<byte> GetSpan_Permissions() => new byte[1 + 11] { 171, 80, 101, 114, 109, 105, 115, 115, 105, 111, 110, 115 };
+                private static global::System.ReadOnlySpan<byte> GetSpan_AssetType() => new byte[1 + 9] { 169, 65, 115, 115, 101, 116, 84, 121, 112, 101 };
+                private static global::System.ReadOnlySpan<byte> GetSpan_InventoryType() => new byte[1 + 13] { 173, 73, 110, 118, 101, 110, 116, 111, 114, 121, 84, 121, 112, 101 };
+                private static global::System.ReadOnlySpan<byte> GetSpan_CreatorID() => new byte[1 + 9] { 169, 67, 114, 101, 97, 116, 111, 114, 73, 68 };
+                private static global::System.ReadOnlySpan<byte> GetSpan_Description() => new byte[1 + 11] { 171, 68, 101, 115, 99, 114, 105, 112, 116, 105, 111, 110 };
+                private static global::System.ReadOnlySpan<byte> GetSpan_GroupID() => new byte[1 + 7] { 167, 71, 114, 111, 117, 112, 73, 68 };
+                private static global::System.ReadOnlySpan<byte> GetSpan_GroupOwned() => new byte[1 + 10] { 170, 71, 114, 111, 117, 112, 79, 119, 110, 101, 100 };
+                private static global::System.ReadOnlySpan<byte> GetSpan_SalePrice() => new byte[1 + 9] { 169, 83, 97, 108, 101, 80, 114, 105, 99, 101 };
+                private static global::System.ReadOnlySpan<byte> GetSpan_SaleType() => new byte[1 + 8] { 168, 83, 97, 108, 101, 84, 121, 112, 101 };
+                private static global::System.ReadOnlySpan<byte> GetSpan_Flags() => new byte[1 + 5] { 165, 70, 108, 97, 103, 115 };
+                private static global::System.ReadOnlySpan<byte> GetSpan_CreationDate() => new byte[1 + 12] { 172, 67, 114, 101, 97, 116, 105, 111, 110, 68, 97, 116, 101 };
+                private static global::System.ReadOnlySpan<byte> GetSpan_TransactionID() => new byte[1 + 13] { 173, 84, 114, 97, 110, 115, 97, 99, 116, 105, 111, 110, 73, 68 };
+                private static global::System.ReadOnlySpan<byte> GetSpan_LastOwnerID() => new byte[1 + 11] { 171, 76, 97, 115, 116, 79, 119, 110, 101, 114, 73, 68 };
+                private static global::System.ReadOnlySpan<byte> GetSpan_UUID() => new byte[1 + 4] { 164, 85, 85, 73, 68 };
+                private static global::System.ReadOnlySpan<byte> GetSpan_ParentUUID() => new byte[1 + 10] { 170, 80, 97, 114, 101, 110, 116, 85, 85, 73, 68 };
+                private static global::System.ReadOnlySpan<byte> GetSpan_Name() => new byte[1 + 4] { 164, 78, 97, 109, 101 };
+                private static global::System.ReadOnlySpan<byte> GetSpan_OwnerID() => new byte[1 + 7] { 167, 79, 119, 110, 101, 114, 73, 68 };
+
+                public void Serialize(ref global::MessagePack.MessagePackWriter writer, global::LibreMetaverse.InventoryNotecard value, global::MessagePack.MessagePackSerializerOptions options)
+                {
+                    if (value == null)
+                    {
+                        writer.WriteNil();
+                        return;
+                    }
+
+                    var formatterResolver = options.Resolver;
+                    writer.WriteMapHeader(18);
+                    writer.WriteRaw(GetSpan_AssetUUID());
+                    formatterResolver.GetFormatterWithVerify<global::LibreMetaverse.UUID>().Serialize(ref writer, value.AssetUUID, options);
+                    writer.WriteRaw(GetSpan_Permissions());
+                    formatterResolver.GetFormatterWithVerify<global::LibreMetaverse.Permissions>().Serialize(ref writer, value.Permissions, options);
+                    writer.WriteRaw(GetSpan_AssetType());
+                    formatterResolver.GetFormatterWithVerify<global::LibreMetaverse.AssetType>().Serialize(ref writer, value.AssetType, options);
+                    writer.WriteRaw(GetSpan_InventoryType());
+                    formatterResolver.GetFormatterWithVerify<global::LibreMetaverse.InventoryType>().Serialize(ref writer, value.InventoryType, options);
+                    writer.WriteRaw(GetSpan_CreatorID());
+                    formatterResolver.GetFormatterWithVerify<global::LibreMetaverse.UUID>().Serialize(ref writer, value.CreatorID, options);
+                    writer.WriteRaw(GetSpan_Description());
+                    formatterResolver.GetFormatterWithVerify<string>().Serialize(ref writer, value.Description, options);
+                    writer.WriteRaw(GetSpan_GroupID());
+                    formatterResolver.GetFormatterWithVerify<global::LibreMetaverse.UUID>().Serialize(ref writer, value.GroupID, options);
+                    writer.WriteRaw(GetSpan_GroupOwned());
+                    writer.Write(value.GroupOwned);
+                    writer.WriteRaw(GetSpan_SalePrice());
+                    writer.Write(value.SalePrice);
+                    writer.WriteRaw(GetSpan_SaleType());
+                    formatterResolver.GetFormatterWithVerify<global::LibreMetaverse.SaleType>().Serialize(ref writer, value.SaleType, options);
+                    writer.WriteRaw(GetSpan_Flags());
+                    writer.Write(value.Flags);
+                    writer.WriteRaw(GetSpan_CreationDate());
+                    formatterResolver.GetFormatterWithVerify<global::System.DateTime>().Serialize(ref writer, value.CreationDate, options);
+                    writer.WriteRaw(GetSpan_TransactionID());
+                    formatterResolver.GetFormatterWithVerify<global::LibreMetaverse.UUID>().Serialize(ref writer, value.TransactionID, options);
+                    writer.WriteRaw(GetSpan_LastOwnerID());
+                    formatterResolver.GetFormatterWithVerify<global::LibreMetaverse.UUID>().Serialize(ref writer, value.LastOwnerID, options);
+                    writer.WriteRaw(GetSpan_UUID());
+                    formatterResolver.GetFormatterWithVerify<global::LibreMetaverse.UUID>().Serialize(ref writer, value.UUID, options);
+                    writer.WriteRaw(GetSpan_ParentUUID());
+                    formatterResolver.GetFormatterWithVerify<global::LibreMetaverse.UUID>().Serialize(ref writer, value.ParentUUID, options);
+                    writer.WriteRaw(GetSpan_Name());
+                    formatterResolver.GetFormatterWithVerify<string>().Serialize(ref writer, value.Name, options);
+                    writer.WriteRaw(GetSpan_OwnerID());
+                    formatterResolver.GetFormatterWithVerify<global::LibreMetaverse.UUID>().Serialize(ref writer, value.OwnerID, options);
+                }
+
                 public global::LibreMetaverse.InventoryNotecard Deserialize(ref global::MessagePack.MessagePackReader reader, global::MessagePack.MessagePackSerializerOptions options)
                 {
                     if (reader.TryReadNil())
