@@ -56,7 +56,7 @@ namespace LibreMetaverse.Packets
             }
             if (AgentData == null) { AgentData = new AgentDataBlock(); }
             AgentData.FromBytes(bytes, ref i);
-            byte blockCount = bytes[i++];
+            byte blockCount = i < bytes.Length ? bytes[i++] : throw new MalformedDataException();
             if ((ObjectData == null) || (ObjectData.Length != blockCount))
             {
                 ObjectData = new ObjectDataBlock[blockCount];
@@ -69,7 +69,7 @@ namespace LibreMetaverse.Packets
             this.Header = header;
             if (AgentData == null) { AgentData = new AgentDataBlock(); }
             AgentData.FromBytes(bytes, ref i);
-            byte blockCount = bytes[i++];
+            byte blockCount = i < bytes.Length ? bytes[i++] : throw new MalformedDataException();
             if ((ObjectData == null) || (ObjectData.Length != blockCount))
             {
                 ObjectData = new ObjectDataBlock[blockCount];

@@ -213,7 +213,7 @@ namespace LibreMetaverse.Packets
 
             if (AgentData == null) { AgentData = new AgentDataBlock(); }
             AgentData.FromBytes(bytes, ref i);
-            int count = bytes[i++];
+            int count = i < bytes.Length ? bytes[i++] : throw new MalformedDataException();
             if(ObjectData == null || ObjectData.Length != count) 
             {
                 ObjectData = new ObjectDataBlock[count];
@@ -230,7 +230,7 @@ namespace LibreMetaverse.Packets
             Header = header;
             if (AgentData == null) { AgentData = new AgentDataBlock(); }
             AgentData.FromBytes(bytes, ref i);
-            int count = bytes[i++];
+            int count = i < bytes.Length ? bytes[i++] : throw new MalformedDataException();
             if (ObjectData == null || ObjectData.Length != count)
             {
                 ObjectData = new ObjectDataBlock[count];
@@ -651,7 +651,7 @@ namespace LibreMetaverse.Packets
 
             if (AgentData == null) { AgentData = new AgentDataBlock(); }
             AgentData.FromBytes(bytes, ref i);
-            int count = bytes[i++];
+            int count = i < bytes.Length ? bytes[i++] : throw new MalformedDataException();
             if(ObjectData == null || ObjectData.Length != count) 
             {
                 ObjectData = new ObjectDataBlock[count];
@@ -668,7 +668,7 @@ namespace LibreMetaverse.Packets
             Header = header;
             if (AgentData == null) { AgentData = new AgentDataBlock(); }
             AgentData.FromBytes(bytes, ref i);
-            int count = bytes[i++];
+            int count = i < bytes.Length ? bytes[i++] : throw new MalformedDataException();
             if (ObjectData == null || ObjectData.Length != count)
             {
                 ObjectData = new ObjectDataBlock[count];

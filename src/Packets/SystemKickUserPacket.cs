@@ -66,7 +66,7 @@ namespace LibreMetaverse.Packets
 				packetEnd = Helpers.ZeroDecode(bytes, packetEnd + 1, zeroBuffer) - 1;
 				bytes = zeroBuffer;
 			}
-			int count = bytes[i++];
+			int count = i < bytes.Length ? bytes[i++] : throw new MalformedDataException();
 			if (this.AgentInfo == null || this.AgentInfo.Length != count)
 			{
 				AgentInfo = new SystemKickUserPacket.AgentInfoBlock[count];
@@ -79,7 +79,7 @@ namespace LibreMetaverse.Packets
 		public override void FromBytes(Header header, byte[] bytes, ref int i, ref int packetEnd)
 		{
 			Header = header;
-			int count = bytes[i++];
+			int count = i < bytes.Length ? bytes[i++] : throw new MalformedDataException();
 			if (this.AgentInfo == null || this.AgentInfo.Length != count)
 			{
 				AgentInfo = new SystemKickUserPacket.AgentInfoBlock[count];

@@ -84,8 +84,8 @@ namespace LibreMetaverse.Packets
                 else
                 {
                     Frequency = PacketFrequency.Low;
-                    // Zero-coded, an ID below 256 reads 00 01 and its low byte
-                    if (Zerocoded && bytes[start + 8] == 0)
+                    // Zero-coded, an ID below 256 reads 00 01 (one zero) and its low byte
+                    if (Zerocoded && bytes[start + 8] == 0 && bytes[start + 9] == 1)
                         ID = bytes[start + 10];
                     else
                         ID = BinaryPrimitives.ReadUInt16BigEndian(bytes.AsSpan(start + 8, 2));

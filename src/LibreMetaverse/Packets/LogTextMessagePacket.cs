@@ -166,7 +166,7 @@ namespace LibreMetaverse.Packets
         {
             Header.FromBytes(bytes, ref i, ref packetEnd);
             if (Header.Zerocoded && zeroBuffer != null) { packetEnd = Helpers.ZeroDecode(bytes, packetEnd + 1, zeroBuffer) - 1; bytes = zeroBuffer; }
-            byte count = bytes[i++];
+            byte count = i < bytes.Length ? bytes[i++] : throw new MalformedDataException();
             if (DataBlock == null || DataBlock.Length != count) { DataBlock = new DataBlockBlock[count]; for (int j = 0; j < count; j++) { DataBlock[j] = new DataBlockBlock(); } }
             for (int j = 0; j < count; j++) { DataBlock[j].FromBytes(bytes, ref i); }
         }
@@ -174,7 +174,7 @@ namespace LibreMetaverse.Packets
         public override void FromBytes(Header header, byte[] bytes, ref int i, ref int packetEnd)
         {
             Header = header;
-            byte count = bytes[i++];
+            byte count = i < bytes.Length ? bytes[i++] : throw new MalformedDataException();
             if (DataBlock == null || DataBlock.Length != count) { DataBlock = new DataBlockBlock[count]; for (int j = 0; j < count; j++) { DataBlock[j] = new DataBlockBlock(); } }
             for (int j = 0; j < count; j++) { DataBlock[j].FromBytes(bytes, ref i); }
         }

@@ -61,7 +61,7 @@ namespace LibreMetaverse.Packets
                 packetEnd = Helpers.ZeroDecode(bytes, packetEnd + 1, zeroBuffer) - 1;
                 bytes = zeroBuffer;
             }
-        int count = (int)bytes[i++];
+        int count = i < bytes.Length ? bytes[i++] : throw new MalformedDataException();
         if (Data == null || Data.Length != count)
         {
             Data = new DataBlock[count];
@@ -72,7 +72,7 @@ namespace LibreMetaverse.Packets
 
         public override void FromBytes(Header header, byte[] bytes, ref int i, ref int packetEnd)
         {
-            Header = header; int count = (int)bytes[i++];
+            Header = header; int count = i < bytes.Length ? bytes[i++] : throw new MalformedDataException();
             if (Data == null || Data.Length != count)
             {
                 Data = new DataBlock[count];

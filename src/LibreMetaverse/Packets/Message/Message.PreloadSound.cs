@@ -44,7 +44,7 @@ namespace LibreMetaverse.Packets
                 bytes = zeroBuffer;
             }
             {
-                int count = bytes[i++];
+                int count = i < bytes.Length ? bytes[i++] : throw new MalformedDataException();
                 if (DataBlock == null || DataBlock.Length != count)
                 {
                     DataBlock = new PreloadSoundPacket.DataBlockBlock[count];
@@ -58,7 +58,7 @@ namespace LibreMetaverse.Packets
         {
             Header = header;
             {
-                int count = bytes[i++];
+                int count = i < bytes.Length ? bytes[i++] : throw new MalformedDataException();
                 if (DataBlock == null || DataBlock.Length != count)
                 {
                     DataBlock = new PreloadSoundPacket.DataBlockBlock[count];

@@ -86,7 +86,7 @@ namespace LibreMetaverse.Packets
             }
             if (AgentData == null) { AgentData = new AgentDataBlock(); }
             AgentData.FromBytes(bytes, ref i);
-            var count = bytes[i++];
+            var count = i < bytes.Length ? bytes[i++] : throw new MalformedDataException();
             if (InventoryData == null || InventoryData.Length != count)
             {
                 InventoryData = new InventoryDataBlock[count];
@@ -109,7 +109,7 @@ namespace LibreMetaverse.Packets
             Header = header;
             if (AgentData == null) { AgentData = new AgentDataBlock(); }
             AgentData.FromBytes(bytes, ref i);
-            var count = bytes[i++];
+            var count = i < bytes.Length ? bytes[i++] : throw new MalformedDataException();
             if (InventoryData == null || InventoryData.Length != count)
             {
                 InventoryData = new InventoryDataBlock[count];
