@@ -25,6 +25,12 @@ namespace LibreMetaverse.Tests
             Assert.Equal(bytes.Length, packet.Length);
             Assert.Equal(packet.Header.ID, decoded.Header.ID);
             Assert.Equal(packet.Header.Frequency, decoded.Header.Frequency);
+
+            // The same body, its header read first
+            int i = 0, end = bytes.Length - 1;
+            var header = new Header();
+            header.FromBytes(bytes, ref i, ref end);
+            PacketSamples.AssertSameBlocks(packet, (Packet)Activator.CreateInstance(type, header, bytes, i));
         }
 
         [Theory]
