@@ -22,6 +22,8 @@ namespace LibreMetaverse
         /// <param name="srclen">Count of bytes of src to decode</param>
         /// <param name="dest">Buffer the decoded datagram is written to</param>
         /// <returns>The decoded length</returns>
+        /// <exception cref="Packets.MalformedDataException">A zero has no count byte
+        /// before srclen, or the zeros do not fit in dest</exception>
         public static int ZeroDecode(byte[] src, int srclen, byte[] dest)
         {
             int zerolen = 0;
@@ -33,12 +35,16 @@ namespace LibreMetaverse
             {
                 if (src[i] == 0x00)
                 {
+                    if (i + 1 >= srclen || zerolen + src[i + 1] > dest.Length)
+                        throw new Packets.MalformedDataException();
                     for (byte j = 0; j < src[i + 1]; j++)
                         dest[zerolen++] = 0x00;
                     i++;
                 }
                 else
                 {
+                    if (zerolen >= dest.Length)
+                        throw new Packets.MalformedDataException();
                     dest[zerolen++] = src[i];
                 }
             }

@@ -107,6 +107,27 @@ namespace LibreMetaverse.Tests
             PacketSamples.AssertSameBlocks(packet, decoded);
         }
 
+        [Fact]
+        public void ZeroCodedDatagramWithoutCountOrRoomIsRefused()
+        {
+            // The body's UUIDs are zeros: it ends with a zero run and its count
+            var packet = new TeleportCancelPacket();
+            packet.Header.Zerocoded = true;
+            packet.Header.AckList = Acks;
+            int acksLength = Acks.Length * 4 + 1;
+            byte[] coded = ZeroEncode(packet.ToBytes(), acksLength);
+            byte[] noCount = coded[..(coded.Length - acksLength - 1)].Concat(coded[^acksLength..]).ToArray();
+
+            foreach (var (bytes, zeroBuffer) in new[] { (noCount, new byte[4096]), (coded, new byte[packet.Length - 1]) })
+            {
+                Assert.Throws<MalformedDataException>(() =>
+                {
+                    int i = 0, end = bytes.Length - 1;
+                    new TeleportCancelPacket().FromBytes(bytes, ref i, ref end, zeroBuffer);
+                });
+            }
+        }
+
         [Theory]
         [MemberData(nameof(PacketSamples.AllTypes), MemberType = typeof(PacketSamples))]
         public void ToBytesMultipleSplitsAtMtu(Type type)
