@@ -10,8 +10,7 @@ namespace LibreMetaverse
         {
             for (var i = 0; i < Archetypes.Length; i++)
             {
-                var a = Archetypes[i];
-                if (a.Name == name)
+                if (Archetypes[i].Name == name)
                     return i;
             }
             return -1;
