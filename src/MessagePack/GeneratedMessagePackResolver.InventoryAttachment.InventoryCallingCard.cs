@@ -325,26 +325,25 @@ namespace MessagePack
                     }
 
                     var ____result = new global::LibreMetaverse.InventoryAttachment(__UUID__);
-                    var ____value = ____result;
-                    if (__AssetUUID__b__) ____value.AssetUUID = __AssetUUID__;
-                    if (__Permissions__b__) ____value.Permissions = __Permissions__;
-                    if (__AssetType__b__) ____value.AssetType = __AssetType__;
-                    if (__InventoryType__b__) ____value.InventoryType = __InventoryType__;
-                    if (__CreatorID__b__) ____value.CreatorID = __CreatorID__;
-                    if (__Description__b__) ____value.Description = __Description__;
-                    if (__GroupID__b__) ____value.GroupID = __GroupID__;
-                    if (__GroupOwned__b__) ____value.GroupOwned = __GroupOwned__;
-                    if (__SalePrice__b__) ____value.SalePrice = __SalePrice__;
-                    if (__SaleType__b__) ____value.SaleType = __SaleType__;
-                    if (__Flags__b__) ____value.Flags = __Flags__;
-                    if (__CreationDate__b__) ____value.CreationDate = __CreationDate__;
-                    if (__TransactionID__b__) ____value.TransactionID = __TransactionID__;
-                    if (__LastOwnerID__b__) ____value.LastOwnerID = __LastOwnerID__;
-                    if (__ParentUUID__b__) ____value.ParentUUID = __ParentUUID__;
-                    if (__Name__b__) ____value.Name = __Name__;
-                    if (__OwnerID__b__) ____value.OwnerID = __OwnerID__;
+                    if (__AssetUUID__b__) ____result.AssetUUID = __AssetUUID__;
+                    if (__Permissions__b__) ____result.Permissions = __Permissions__;
+                    if (__AssetType__b__) ____result.AssetType = __AssetType__;
+                    if (__InventoryType__b__) ____result.InventoryType = __InventoryType__;
+                    if (__CreatorID__b__) ____result.CreatorID = __CreatorID__;
+                    if (__Description__b__) ____result.Description = __Description__;
+                    if (__GroupID__b__) ____result.GroupID = __GroupID__;
+                    if (__GroupOwned__b__) ____result.GroupOwned = __GroupOwned__;
+                    if (__SalePrice__b__) ____result.SalePrice = __SalePrice__;
+                    if (__SaleType__b__) ____result.SaleType = __SaleType__;
+                    if (__Flags__b__) ____result.Flags = __Flags__;
+                    if (__CreationDate__b__) ____result.CreationDate = __CreationDate__;
+                    if (__TransactionID__b__) ____result.TransactionID = __TransactionID__;
+                    if (__LastOwnerID__b__) ____result.LastOwnerID = __LastOwnerID__;
+                    if (__ParentUUID__b__) ____result.ParentUUID = __ParentUUID__;
+                    if (__Name__b__) ____result.Name = __Name__;
+                    if (__OwnerID__b__) ____result.OwnerID = __OwnerID__;
                     reader.Depth--;
-                    return ____value;
+                    return ____result;
                 }
             }
 

@@ -108,8 +108,7 @@ namespace MessagePack
                     for (int i = 0; i < length; i++)
                     {
                         var stringKey = global::MessagePack.Internal.CodeGenHelpers.ReadStringSpan(ref reader);
-                        var keyLen = stringKey.Length;
-                        switch (keyLen)
+                        switch (stringKey.Length)
                         {
                             case 4:
                                 switch (global::MessagePack.Internal.AutomataKeyGen.GetKey(ref stringKey))
