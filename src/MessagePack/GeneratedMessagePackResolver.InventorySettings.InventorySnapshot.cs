@@ -86,24 +86,24 @@ namespace MessagePack
                     options.Security.DepthStep(ref reader);
                     var formatterResolver = options.Resolver;
                     var length = reader.ReadMapHeader();
-                    var __AssetUUID__ = default(bool); var __AssetUUID__b__ = default(global::LibreMetaverse.UUID);
-                    var __Permissions__ = default(bool); var __Permissions__b__ = default(global::LibreMetaverse.Permissions);
-                    var __AssetType__ = default(bool); var __AssetType__b__ = default(global::LibreMetaverse.AssetType);
-                    var __InventoryType__ = default(bool); var __InventoryType__b__ = default(global::LibreMetaverse.InventoryType);
-                    var __CreatorID__ = default(bool); var __CreatorID__b__ = default(global::LibreMetaverse.UUID);
-                    var __Description__ = default(bool); var __Description__b__ = default(string);
-                    var __GroupID__ = default(bool); var __GroupID__b__ = default(global::LibreMetaverse.UUID);
-                    var __GroupOwned__ = default(bool); var __GroupOwned__b__ = default(bool);
-                    var __SalePrice__ = default(bool); var __SalePrice__b__ = default(int);
-                    var __SaleType__ = default(bool); var __SaleType__b__ = default(global::LibreMetaverse.SaleType);
-                    var __Flags__ = default(bool); var __Flags__b__ = default(uint);
-                    var __CreationDate__ = default(bool); var __CreationDate__b__ = default(global::System.DateTime);
-                    var __TransactionID__ = default(bool); var __TransactionID__b__ = default(global::LibreMetaverse.UUID);
-                    var __LastOwnerID__ = default(bool); var __LastOwnerID__b__ = default(global::LibreMetaverse.UUID);
+                    var __AssetUUID__b__ = default(bool); var __AssetUUID__ = default(global::LibreMetaverse.UUID);
+                    var __Permissions__b__ = default(bool); var __Permissions__ = default(global::LibreMetaverse.Permissions);
+                    var __AssetType__b__ = default(bool); var __AssetType__ = default(global::LibreMetaverse.AssetType);
+                    var __InventoryType__b__ = default(bool); var __InventoryType__ = default(global::LibreMetaverse.InventoryType);
+                    var __CreatorID__b__ = default(bool); var __CreatorID__ = default(global::LibreMetaverse.UUID);
+                    var __Description__b__ = default(bool); var __Description__ = default(string);
+                    var __GroupID__b__ = default(bool); var __GroupID__ = default(global::LibreMetaverse.UUID);
+                    var __GroupOwned__b__ = default(bool); var __GroupOwned__ = default(bool);
+                    var __SalePrice__b__ = default(bool); var __SalePrice__ = default(int);
+                    var __SaleType__b__ = default(bool); var __SaleType__ = default(global::LibreMetaverse.SaleType);
+                    var __Flags__b__ = default(bool); var __Flags__ = default(uint);
+                    var __CreationDate__b__ = default(bool); var __CreationDate__ = default(global::System.DateTime);
+                    var __TransactionID__b__ = default(bool); var __TransactionID__ = default(global::LibreMetaverse.UUID);
+                    var __LastOwnerID__b__ = default(bool); var __LastOwnerID__ = default(global::LibreMetaverse.UUID);
                     var __UUID__ = default(global::LibreMetaverse.UUID);
-                    var __ParentUUID__ = default(bool); var __ParentUUID__b__ = default(global::LibreMetaverse.UUID);
-                    var __Name__ = default(bool); var __Name__b__ = default(string);
-                    var __OwnerID__ = default(bool); var __OwnerID__b__ = default(global::LibreMetaverse.UUID);
+                    var __ParentUUID__b__ = default(bool); var __ParentUUID__ = default(global::LibreMetaverse.UUID);
+                    var __Name__b__ = default(bool); var __Name__ = default(string);
+                    var __OwnerID__b__ = default(bool); var __OwnerID__ = default(global::LibreMetaverse.UUID);
 
                     for (int i = 0; i < length; i++)
                     {
@@ -117,7 +117,7 @@ namespace MessagePack
                                         __UUID__ = formatterResolver.GetFormatterWithVerify<global::LibreMetaverse.UUID>().Deserialize(ref reader, options);
                                         continue;
                                     case 1701667150UL: // Name
-                                        __Name__ = true; __Name__b__ = formatterResolver.GetFormatterWithVerify<string>().Deserialize(ref reader, options);
+                                        __Name__b__ = true; __Name__ = formatterResolver.GetFormatterWithVerify<string>().Deserialize(ref reader, options);
                                         continue;
                                 }
                                 break;
@@ -125,7 +125,7 @@ namespace MessagePack
                                 switch (global::MessagePack.Internal.AutomataKeyGen.GetKey(ref stringKey))
                                 {
                                     case 495655676998UL: // Flags
-                                        __Flags__ = true; __Flags__b__ = reader.ReadUInt32();
+                                        __Flags__b__ = true; __Flags__ = reader.ReadUInt32();
                                         continue;
                                 }
                                 break;
@@ -133,10 +133,10 @@ namespace MessagePack
                                 switch (global::MessagePack.Internal.AutomataKeyGen.GetKey(ref stringKey))
                                 {
                                     case 19221045771727431UL: // GroupID
-                                        __GroupID__ = true; __GroupID__b__ = formatterResolver.GetFormatterWithVerify<global::LibreMetaverse.UUID>().Deserialize(ref reader, options);
+                                        __GroupID__b__ = true; __GroupID__ = formatterResolver.GetFormatterWithVerify<global::LibreMetaverse.UUID>().Deserialize(ref reader, options);
                                         continue;
                                     case 19221054093162319UL: // OwnerID
-                                        __OwnerID__ = true; __OwnerID__b__ = formatterResolver.GetFormatterWithVerify<global::LibreMetaverse.UUID>().Deserialize(ref reader, options);
+                                        __OwnerID__b__ = true; __OwnerID__ = formatterResolver.GetFormatterWithVerify<global::LibreMetaverse.UUID>().Deserialize(ref reader, options);
                                         continue;
                                 }
                                 break;
@@ -144,7 +144,7 @@ namespace MessagePack
                                 switch (global::MessagePack.Internal.AutomataKeyGen.GetKey(ref stringKey))
                                 {
                                     case 7309475598608130387UL: // SaleType
-                                        __SaleType__ = true; __SaleType__b__ = formatterResolver.GetFormatterWithVerify<global::LibreMetaverse.SaleType>().Deserialize(ref reader, options);
+                                        __SaleType__b__ = true; __SaleType__ = formatterResolver.GetFormatterWithVerify<global::LibreMetaverse.SaleType>().Deserialize(ref reader, options);
                                         continue;
                                 }
                                 break;
@@ -153,19 +153,19 @@ namespace MessagePack
                                 {
                                     case 5284223696195777345UL: // AssetUUID
                                         if (stringKey[0] != 'D') break;
-                                        __AssetUUID__ = true; __AssetUUID__b__ = formatterResolver.GetFormatterWithVerify<global::LibreMetaverse.UUID>().Deserialize(ref reader, options);
+                                        __AssetUUID__b__ = true; __AssetUUID__ = formatterResolver.GetFormatterWithVerify<global::LibreMetaverse.UUID>().Deserialize(ref reader, options);
                                         continue;
                                     case 5292415057754681923UL: // CreatorID
                                         if (stringKey[0] != 'D') break;
-                                        __CreatorID__ = true; __CreatorID__b__ = formatterResolver.GetFormatterWithVerify<global::LibreMetaverse.UUID>().Deserialize(ref reader, options);
+                                        __CreatorID__b__ = true; __CreatorID__ = formatterResolver.GetFormatterWithVerify<global::LibreMetaverse.UUID>().Deserialize(ref reader, options);
                                         continue;
                                     case 7163382371934036307UL: // SalePrice
                                         if (stringKey[0] != 'e') break;
-                                        __SalePrice__ = true; __SalePrice__b__ = reader.ReadInt32();
+                                        __SalePrice__b__ = true; __SalePrice__ = reader.ReadInt32();
                                         continue;
                                     case 8104601863324922689UL: // AssetType
                                         if (stringKey[0] != 'e') break;
-                                        __AssetType__ = true; __AssetType__b__ = formatterResolver.GetFormatterWithVerify<global::LibreMetaverse.AssetType>().Deserialize(ref reader, options);
+                                        __AssetType__b__ = true; __AssetType__ = formatterResolver.GetFormatterWithVerify<global::LibreMetaverse.AssetType>().Deserialize(ref reader, options);
                                         continue;
                                 }
                                 break;
@@ -174,11 +174,11 @@ namespace MessagePack
                                 {
                                     case 6148948883741499728UL: // ParentUUID
                                         if (global::MessagePack.Internal.AutomataKeyGen.GetKey(ref stringKey) != 17481UL) break;
-                                        __ParentUUID__ = true; __ParentUUID__b__ = formatterResolver.GetFormatterWithVerify<global::LibreMetaverse.UUID>().Deserialize(ref reader, options);
+                                        __ParentUUID__b__ = true; __ParentUUID__ = formatterResolver.GetFormatterWithVerify<global::LibreMetaverse.UUID>().Deserialize(ref reader, options);
                                         continue;
                                     case 7959918210825810503UL: // GroupOwned
                                         if (global::MessagePack.Internal.AutomataKeyGen.GetKey(ref stringKey) != 25701UL) break;
-                                        __GroupOwned__ = true; __GroupOwned__b__ = reader.ReadBoolean();
+                                        __GroupOwned__b__ = true; __GroupOwned__ = reader.ReadBoolean();
                                         continue;
                                 }
                                 break;
@@ -187,32 +187,32 @@ namespace MessagePack
                                 {
                                     case 7308910428408734028UL: // LastOwnerID
                                         if (global::MessagePack.Internal.AutomataKeyGen.GetKey(ref stringKey) != 4475250UL) break;
-                                        __LastOwnerID__ = true; __LastOwnerID__b__ = formatterResolver.GetFormatterWithVerify<global::LibreMetaverse.UUID>().Deserialize(ref reader, options);
+                                        __LastOwnerID__b__ = true; __LastOwnerID__ = formatterResolver.GetFormatterWithVerify<global::LibreMetaverse.UUID>().Deserialize(ref reader, options);
                                         continue;
                                     case 7598543892949132624UL: // Permissions
                                         if (global::MessagePack.Internal.AutomataKeyGen.GetKey(ref stringKey) != 7564911UL) break;
-                                        __Permissions__ = true; __Permissions__b__ = formatterResolver.GetFormatterWithVerify<global::LibreMetaverse.Permissions>().Deserialize(ref reader, options);
+                                        __Permissions__b__ = true; __Permissions__ = formatterResolver.GetFormatterWithVerify<global::LibreMetaverse.Permissions>().Deserialize(ref reader, options);
                                         continue;
                                     case 8390322045806929220UL: // Description
                                         if (global::MessagePack.Internal.AutomataKeyGen.GetKey(ref stringKey) != 7237481UL) break;
-                                        __Description__ = true; __Description__b__ = formatterResolver.GetFormatterWithVerify<string>().Deserialize(ref reader, options);
+                                        __Description__b__ = true; __Description__ = formatterResolver.GetFormatterWithVerify<string>().Deserialize(ref reader, options);
                                         continue;
                                 }
                                 break;
                             case 12:
                                 if (!stringKey.SequenceEqual(GetSpan_CreationDate().Slice(1))) break;
-                                __CreationDate__ = true; __CreationDate__b__ = formatterResolver.GetFormatterWithVerify<global::System.DateTime>().Deserialize(ref reader, options);
+                                __CreationDate__b__ = true; __CreationDate__ = formatterResolver.GetFormatterWithVerify<global::System.DateTime>().Deserialize(ref reader, options);
                                 continue;
                             case 13:
                                 switch (global::MessagePack.Internal.AutomataKeyGen.GetKey(ref stringKey))
                                 {
                                     case 8245937460236152393UL: // InventoryType
                                         if (global::MessagePack.Internal.AutomataKeyGen.GetKey(ref stringKey) != 435678696569UL) break;
-                                        __InventoryType__ = true; __InventoryType__b__ = formatterResolver.GetFormatterWithVerify<global::LibreMetaverse.InventoryType>().Deserialize(ref reader, options);
+                                        __InventoryType__b__ = true; __InventoryType__ = formatterResolver.GetFormatterWithVerify<global::LibreMetaverse.InventoryType>().Deserialize(ref reader, options);
                                         continue;
                                     case 8386654079495008852UL: // TransactionID
                                         if (global::MessagePack.Internal.AutomataKeyGen.GetKey(ref stringKey) != 293289750377UL) break;
-                                        __TransactionID__ = true; __TransactionID__b__ = formatterResolver.GetFormatterWithVerify<global::LibreMetaverse.UUID>().Deserialize(ref reader, options);
+                                        __TransactionID__b__ = true; __TransactionID__ = formatterResolver.GetFormatterWithVerify<global::LibreMetaverse.UUID>().Deserialize(ref reader, options);
                                         continue;
                                 }
                                 break;
@@ -222,23 +222,23 @@ namespace MessagePack
                     }
 
                     var ____result = new global::LibreMetaverse.InventorySettings(__UUID__);
-                    if (__AssetUUID__) ____result.AssetUUID = __AssetUUID__b__;
-                    if (__Permissions__) ____result.Permissions = __Permissions__b__;
-                    if (__AssetType__) ____result.AssetType = __AssetType__b__;
-                    if (__InventoryType__) ____result.InventoryType = __InventoryType__b__;
-                    if (__CreatorID__) ____result.CreatorID = __CreatorID__b__;
-                    if (__Description__) ____result.Description = __Description__b__;
-                    if (__GroupID__) ____result.GroupID = __GroupID__b__;
-                    if (__GroupOwned__) ____result.GroupOwned = __GroupOwned__b__;
-                    if (__SalePrice__) ____result.SalePrice = __SalePrice__b__;
-                    if (__SaleType__) ____result.SaleType = __SaleType__b__;
-                    if (__Flags__) ____result.Flags = __Flags__b__;
-                    if (__CreationDate__) ____result.CreationDate = __CreationDate__b__;
-                    if (__TransactionID__) ____result.TransactionID = __TransactionID__b__;
-                    if (__LastOwnerID__) ____result.LastOwnerID = __LastOwnerID__b__;
-                    if (__ParentUUID__) ____result.ParentUUID = __ParentUUID__b__;
-                    if (__Name__) ____result.Name = __Name__b__;
-                    if (__OwnerID__) ____result.OwnerID = __OwnerID__b__;
+                    if (__AssetUUID__b__) ____result.AssetUUID = __AssetUUID__;
+                    if (__Permissions__b__) ____result.Permissions = __Permissions__;
+                    if (__AssetType__b__) ____result.AssetType = __AssetType__;
+                    if (__InventoryType__b__) ____result.InventoryType = __InventoryType__;
+                    if (__CreatorID__b__) ____result.CreatorID = __CreatorID__;
+                    if (__Description__b__) ____result.Description = __Description__;
+                    if (__GroupID__b__) ____result.GroupID = __GroupID__;
+                    if (__GroupOwned__b__) ____result.GroupOwned = __GroupOwned__;
+                    if (__SalePrice__b__) ____result.SalePrice = __SalePrice__;
+                    if (__SaleType__b__) ____result.SaleType = __SaleType__;
+                    if (__Flags__b__) ____result.Flags = __Flags__;
+                    if (__CreationDate__b__) ____result.CreationDate = __CreationDate__;
+                    if (__TransactionID__b__) ____result.TransactionID = __TransactionID__;
+                    if (__LastOwnerID__b__) ____result.LastOwnerID = __LastOwnerID__;
+                    if (__ParentUUID__b__) ____result.ParentUUID = __ParentUUID__;
+                    if (__Name__b__) ____result.Name = __Name__;
+                    if (__OwnerID__b__) ____result.OwnerID = __OwnerID__;
                     reader.Depth--;
                     return ____result;
                 }
