@@ -283,7 +283,7 @@ namespace MessagePack
                     if (__AssetType__b) ____result.AssetType = __AssetType__;
                     if (__InventoryType__b) ____result.InventoryType = __InventoryType__;
                     if (__CreatorID__b) ____result.CreatorID = __CreatorID__;
-                    if (__Description__b) ____result.Description = __Description__ ?? default(string);
+                    if (__Description__b) ____result.Description = __Description__;
                     if (__GroupID__b) ____result.GroupID = __GroupID__;
                     if (__GroupOwned__b) ____result.GroupOwned = __GroupOwned__;
                     if (__SalePrice__b) ____result.SalePrice = __SalePrice__;
@@ -293,7 +293,7 @@ namespace MessagePack
                     if (__TransactionID__b) ____result.TransactionID = __TransactionID__;
                     if (__LastOwnerID__b) ____result.LastOwnerID = __LastOwnerID__;
                     if (__ParentUUID__b) ____result.ParentUUID = __ParentUUID__;
-                    if (__Name__b) ____result.Name = __Name__ ?? default(string);
+                    if (__Name__b) ____result.Name = __Name__;
                     if (__OwnerID__b) ____result.OwnerID = __OwnerID__;
                     reader.Depth--;
                     return ____result;
