@@ -26,41 +26,41 @@ namespace MessagePack
                     var formatterResolver = options.Resolver;
                     writer.WriteMapHeader(18);
                     writer.WriteRaw(GetSpan_AssetUUID());
-                    (formatterResolver).GetFormatterWithVerify<global::LibreMetaverse.UUID>().Serialize(ref writer, value.AssetUUID, options);
+                    formatterResolver.GetFormatterWithVerify<global::LibreMetaverse.UUID>().Serialize(ref writer, value.AssetUUID, options);
                     writer.WriteRaw(GetSpan_Permissions());
-                    (formatterResolver).GetFormatterWithVerify<global::LibreMetaverse.Permissions>().Serialize(ref writer, value.Permissions, options);
+                    formatterResolver.GetFormatterWithVerify<global::LibreMetaverse.Permissions>().Serialize(ref writer, value.Permissions, options);
                     writer.WriteRaw(GetSpan_AssetType());
-                    (formatterResolver).GetFormatterWithVerify<global::LibreMetaverse.AssetType>().Serialize(ref writer, value.AssetType, options);
+                    formatterResolver.GetFormatterWithVerify<global::LibreMetaverse.AssetType>().Serialize(ref writer, value.AssetType, options);
                     writer.WriteRaw(GetSpan_InventoryType());
-                    (formatterResolver).GetFormatterWithVerify<global::LibreMetaverse.InventoryType>().Serialize(ref writer, value.InventoryType, options);
+                    formatterResolver.GetFormatterWithVerify<global::LibreMetaverse.InventoryType>().Serialize(ref writer, value.InventoryType, options);
                     writer.WriteRaw(GetSpan_CreatorID());
-                    (formatterResolver).GetFormatterWithVerify<global::LibreMetaverse.UUID>().Serialize(ref writer, value.CreatorID, options);
+                    formatterResolver.GetFormatterWithVerify<global::LibreMetaverse.UUID>().Serialize(ref writer, value.CreatorID, options);
                     writer.WriteRaw(GetSpan_Description());
-                    (formatterResolver).GetFormatterWithVerify<string>().Serialize(ref writer, value.Description, options);
+                    formatterResolver.GetFormatterWithVerify<string>().Serialize(ref writer, value.Description, options);
                     writer.WriteRaw(GetSpan_GroupID());
-                    (formatterResolver).GetFormatterWithVerify<global::LibreMetaverse.UUID>().Serialize(ref writer, value.GroupID, options);
+                    formatterResolver.GetFormatterWithVerify<global::LibreMetaverse.UUID>().Serialize(ref writer, value.GroupID, options);
                     writer.WriteRaw(GetSpan_GroupOwned());
                     writer.Write(value.GroupOwned);
                     writer.WriteRaw(GetSpan_SalePrice());
                     writer.Write(value.SalePrice);
                     writer.WriteRaw(GetSpan_SaleType());
-                    (formatterResolver).GetFormatterWithVerify<global::LibreMetaverse.SaleType>().Serialize(ref writer, value.SaleType, options);
+                    formatterResolver.GetFormatterWithVerify<global::LibreMetaverse.SaleType>().Serialize(ref writer, value.SaleType, options);
                     writer.WriteRaw(GetSpan_Flags());
                     writer.Write(value.Flags);
                     writer.WriteRaw(GetSpan_CreationDate());
-                    (formatterResolver).GetFormatterWithVerify<global::System.DateTime>().Serialize(ref writer, value.CreationDate, options);
+                    formatterResolver.GetFormatterWithVerify<global::System.DateTime>().Serialize(ref writer, value.CreationDate, options);
                     writer.WriteRaw(GetSpan_TransactionID());
-                    (formatterResolver).GetFormatterWithVerify<global::LibreMetaverse.UUID>().Serialize(ref writer, value.TransactionID, options);
+                    formatterResolver.GetFormatterWithVerify<global::LibreMetaverse.UUID>().Serialize(ref writer, value.TransactionID, options);
                     writer.WriteRaw(GetSpan_LastOwnerID());
-                    (formatterResolver).GetFormatterWithVerify<global::LibreMetaverse.UUID>().Serialize(ref writer, value.LastOwnerID, options);
+                    formatterResolver.GetFormatterWithVerify<global::LibreMetaverse.UUID>().Serialize(ref writer, value.LastOwnerID, options);
                     writer.WriteRaw(GetSpan_UUID());
-                    (formatterResolver).GetFormatterWithVerify<global::LibreMetaverse.UUID>().Serialize(ref writer, value.UUID, options);
+                    formatterResolver.GetFormatterWithVerify<global::LibreMetaverse.UUID>().Serialize(ref writer, value.UUID, options);
                     writer.WriteRaw(GetSpan_ParentUUID());
-                    (formatterResolver).GetFormatterWithVerify<global::LibreMetaverse.UUID>().Serialize(ref writer, value.ParentUUID, options);
+                    formatterResolver.GetFormatterWithVerify<global::LibreMetaverse.UUID>().Serialize(ref writer, value.ParentUUID, options);
                     writer.WriteRaw(GetSpan_Name());
-                    (formatterResolver).GetFormatterWithVerify<string>().Serialize(ref writer, value.Name, options);
+                    formatterResolver.GetFormatterWithVerify<string>().Serialize(ref writer, value.Name, options);
                     writer.WriteRaw(GetSpan_OwnerID());
-                    (formatterResolver).GetFormatterWithVerify<global::LibreMetaverse.UUID>().Serialize(ref writer, value.OwnerID, options);
+                    formatterResolver.GetFormatterWithVerify<global::LibreMetaverse.UUID>().Serialize(ref writer, value.OwnerID, options);
                 }
 
                 public global::LibreMetaverse.InventoryTexture Deserialize(ref global::MessagePack.MessagePackReader reader, global::MessagePack.MessagePackSerializerOptions options)
@@ -120,17 +120,17 @@ namespace MessagePack
                                     case 5284223696195777345UL:
                                         if (stringKey[0] != 68) break;
                                         __AssetUUID__IsInitialized = true;
-                                        __AssetUUID__ = (formatterResolver).GetFormatterWithVerify<global::LibreMetaverse.UUID>().Deserialize(ref reader, options);
+                                        __AssetUUID__ = formatterResolver.GetFormatterWithVerify<global::LibreMetaverse.UUID>().Deserialize(ref reader, options);
                                         continue;
                                     case 8104601863324922689UL:
                                         if (stringKey[0] != 101) break;
                                         __AssetType__IsInitialized = true;
-                                        __AssetType__ = (formatterResolver).GetFormatterWithVerify<global::LibreMetaverse.AssetType>().Deserialize(ref reader, options);
+                                        __AssetType__ = formatterResolver.GetFormatterWithVerify<global::LibreMetaverse.AssetType>().Deserialize(ref reader, options);
                                         continue;
                                     case 5292415057754681923UL:
                                         if (stringKey[0] != 68) break;
                                         __CreatorID__IsInitialized = true;
-                                        __CreatorID__ = (formatterResolver).GetFormatterWithVerify<global::LibreMetaverse.UUID>().Deserialize(ref reader, options);
+                                        __CreatorID__ = formatterResolver.GetFormatterWithVerify<global::LibreMetaverse.UUID>().Deserialize(ref reader, options);
                                         continue;
                                     case 7163382371934036307UL:
                                         if (stringKey[0] != 101) break;
@@ -146,17 +146,17 @@ namespace MessagePack
                                     case 7598543892949132624UL:
                                         if (global::MessagePack.Internal.AutomataKeyGen.GetKey(ref stringKey) != 7564911UL) break;
                                         __Permissions__IsInitialized = true;
-                                        __Permissions__ = (formatterResolver).GetFormatterWithVerify<global::LibreMetaverse.Permissions>().Deserialize(ref reader, options);
+                                        __Permissions__ = formatterResolver.GetFormatterWithVerify<global::LibreMetaverse.Permissions>().Deserialize(ref reader, options);
                                         continue;
                                     case 8390322045806929220UL:
                                         if (global::MessagePack.Internal.AutomataKeyGen.GetKey(ref stringKey) != 7237481UL) break;
                                         __Description__IsInitialized = true;
-                                        __Description__ = (formatterResolver).GetFormatterWithVerify<string>().Deserialize(ref reader, options);
+                                        __Description__ = formatterResolver.GetFormatterWithVerify<string>().Deserialize(ref reader, options);
                                         continue;
                                     case 7308910428408734028UL:
                                         if (global::MessagePack.Internal.AutomataKeyGen.GetKey(ref stringKey) != 4475250UL) break;
                                         __LastOwnerID__IsInitialized = true;
-                                        __LastOwnerID__ = (formatterResolver).GetFormatterWithVerify<global::LibreMetaverse.UUID>().Deserialize(ref reader, options);
+                                        __LastOwnerID__ = formatterResolver.GetFormatterWithVerify<global::LibreMetaverse.UUID>().Deserialize(ref reader, options);
                                         continue;
                                 }
                                 break;
@@ -167,12 +167,12 @@ namespace MessagePack
                                     case 8245937460236152393UL:
                                         if (global::MessagePack.Internal.AutomataKeyGen.GetKey(ref stringKey) != 435678696569UL) break;
                                         __InventoryType__IsInitialized = true;
-                                        __InventoryType__ = (formatterResolver).GetFormatterWithVerify<global::LibreMetaverse.InventoryType>().Deserialize(ref reader, options);
+                                        __InventoryType__ = formatterResolver.GetFormatterWithVerify<global::LibreMetaverse.InventoryType>().Deserialize(ref reader, options);
                                         continue;
                                     case 8386654079495008852UL:
                                         if (global::MessagePack.Internal.AutomataKeyGen.GetKey(ref stringKey) != 293289750377UL) break;
                                         __TransactionID__IsInitialized = true;
-                                        __TransactionID__ = (formatterResolver).GetFormatterWithVerify<global::LibreMetaverse.UUID>().Deserialize(ref reader, options);
+                                        __TransactionID__ = formatterResolver.GetFormatterWithVerify<global::LibreMetaverse.UUID>().Deserialize(ref reader, options);
                                         continue;
                                 }
                                 break;
@@ -182,11 +182,11 @@ namespace MessagePack
                                 {
                                     case 19221045771727431UL:
                                         __GroupID__IsInitialized = true;
-                                        __GroupID__ = (formatterResolver).GetFormatterWithVerify<global::LibreMetaverse.UUID>().Deserialize(ref reader, options);
+                                        __GroupID__ = formatterResolver.GetFormatterWithVerify<global::LibreMetaverse.UUID>().Deserialize(ref reader, options);
                                         continue;
                                     case 19221054093162319UL:
                                         __OwnerID__IsInitialized = true;
-                                        __OwnerID__ = (formatterResolver).GetFormatterWithVerify<global::LibreMetaverse.UUID>().Deserialize(ref reader, options);
+                                        __OwnerID__ = formatterResolver.GetFormatterWithVerify<global::LibreMetaverse.UUID>().Deserialize(ref reader, options);
                                         continue;
                                 }
                                 break;
@@ -202,7 +202,7 @@ namespace MessagePack
                                     case 6148948883741499728UL:
                                         if (global::MessagePack.Internal.AutomataKeyGen.GetKey(ref stringKey) != 17481UL) break;
                                         __ParentUUID__IsInitialized = true;
-                                        __ParentUUID__ = (formatterResolver).GetFormatterWithVerify<global::LibreMetaverse.UUID>().Deserialize(ref reader, options);
+                                        __ParentUUID__ = formatterResolver.GetFormatterWithVerify<global::LibreMetaverse.UUID>().Deserialize(ref reader, options);
                                         continue;
                                 }
                                 break;
@@ -210,7 +210,7 @@ namespace MessagePack
                             case 8:
                                 if (global::MessagePack.Internal.AutomataKeyGen.GetKey(ref stringKey) != 7309475598608130387UL) break;
                                 __SaleType__IsInitialized = true;
-                                __SaleType__ = (formatterResolver).GetFormatterWithVerify<global::LibreMetaverse.SaleType>().Deserialize(ref reader, options);
+                                __SaleType__ = formatterResolver.GetFormatterWithVerify<global::LibreMetaverse.SaleType>().Deserialize(ref reader, options);
                                 continue;
 
                             case 5:
@@ -222,18 +222,18 @@ namespace MessagePack
                             case 12:
                                 if (!global::System.MemoryExtensions.SequenceEqual(stringKey, GetSpan_CreationDate().Slice(1))) break;
                                 __CreationDate__IsInitialized = true;
-                                __CreationDate__ = (formatterResolver).GetFormatterWithVerify<global::System.DateTime>().Deserialize(ref reader, options);
+                                __CreationDate__ = formatterResolver.GetFormatterWithVerify<global::System.DateTime>().Deserialize(ref reader, options);
                                 continue;
 
                             case 4:
                                 switch (global::MessagePack.Internal.AutomataKeyGen.GetKey(ref stringKey))
                                 {
                                     case 1145656661UL:
-                                        __UUID__ = (formatterResolver).GetFormatterWithVerify<global::LibreMetaverse.UUID>().Deserialize(ref reader, options);
+                                        __UUID__ = formatterResolver.GetFormatterWithVerify<global::LibreMetaverse.UUID>().Deserialize(ref reader, options);
                                         continue;
                                     case 1701667150UL:
                                         __Name__IsInitialized = true;
-                                        __Name__ = (formatterResolver).GetFormatterWithVerify<string>().Deserialize(ref reader, options);
+                                        __Name__ = formatterResolver.GetFormatterWithVerify<string>().Deserialize(ref reader, options);
                                         continue;
                                 }
                                 break;
@@ -297,41 +297,41 @@ namespace MessagePack
                     var formatterResolver = options.Resolver;
                     writer.WriteMapHeader(18);
                     writer.WriteRaw(GetSpan_AssetUUID());
-                    (formatterResolver).GetFormatterWithVerify<global::LibreMetaverse.UUID>().Serialize(ref writer, value.AssetUUID, options);
+                    formatterResolver.GetFormatterWithVerify<global::LibreMetaverse.UUID>().Serialize(ref writer, value.AssetUUID, options);
                     writer.WriteRaw(GetSpan_Permissions());
-                    (formatterResolver).GetFormatterWithVerify<global::LibreMetaverse.Permissions>().Serialize(ref writer, value.Permissions, options);
+                    formatterResolver.GetFormatterWithVerify<global::LibreMetaverse.Permissions>().Serialize(ref writer, value.Permissions, options);
                     writer.WriteRaw(GetSpan_AssetType());
-                    (formatterResolver).GetFormatterWithVerify<global::LibreMetaverse.AssetType>().Serialize(ref writer, value.AssetType, options);
+                    formatterResolver.GetFormatterWithVerify<global::LibreMetaverse.AssetType>().Serialize(ref writer, value.AssetType, options);
                     writer.WriteRaw(GetSpan_InventoryType());
-                    (formatterResolver).GetFormatterWithVerify<global::LibreMetaverse.InventoryType>().Serialize(ref writer, value.InventoryType, options);
+                    formatterResolver.GetFormatterWithVerify<global::LibreMetaverse.InventoryType>().Serialize(ref writer, value.InventoryType, options);
                     writer.WriteRaw(GetSpan_CreatorID());
-                    (formatterResolver).GetFormatterWithVerify<global::LibreMetaverse.UUID>().Serialize(ref writer, value.CreatorID, options);
+                    formatterResolver.GetFormatterWithVerify<global::LibreMetaverse.UUID>().Serialize(ref writer, value.CreatorID, options);
                     writer.WriteRaw(GetSpan_Description());
-                    (formatterResolver).GetFormatterWithVerify<string>().Serialize(ref writer, value.Description, options);
+                    formatterResolver.GetFormatterWithVerify<string>().Serialize(ref writer, value.Description, options);
                     writer.WriteRaw(GetSpan_GroupID());
-                    (formatterResolver).GetFormatterWithVerify<global::LibreMetaverse.UUID>().Serialize(ref writer, value.GroupID, options);
+                    formatterResolver.GetFormatterWithVerify<global::LibreMetaverse.UUID>().Serialize(ref writer, value.GroupID, options);
                     writer.WriteRaw(GetSpan_GroupOwned());
                     writer.Write(value.GroupOwned);
                     writer.WriteRaw(GetSpan_SalePrice());
                     writer.Write(value.SalePrice);
                     writer.WriteRaw(GetSpan_SaleType());
-                    (formatterResolver).GetFormatterWithVerify<global::LibreMetaverse.SaleType>().Serialize(ref writer, value.SaleType, options);
+                    formatterResolver.GetFormatterWithVerify<global::LibreMetaverse.SaleType>().Serialize(ref writer, value.SaleType, options);
                     writer.WriteRaw(GetSpan_Flags());
                     writer.Write(value.Flags);
                     writer.WriteRaw(GetSpan_CreationDate());
-                    (formatterResolver).GetFormatterWithVerify<global::System.DateTime>().Serialize(ref writer, value.CreationDate, options);
+                    formatterResolver.GetFormatterWithVerify<global::System.DateTime>().Serialize(ref writer, value.CreationDate, options);
                     writer.WriteRaw(GetSpan_TransactionID());
-                    (formatterResolver).GetFormatterWithVerify<global::LibreMetaverse.UUID>().Serialize(ref writer, value.TransactionID, options);
+                    formatterResolver.GetFormatterWithVerify<global::LibreMetaverse.UUID>().Serialize(ref writer, value.TransactionID, options);
                     writer.WriteRaw(GetSpan_LastOwnerID());
-                    (formatterResolver).GetFormatterWithVerify<global::LibreMetaverse.UUID>().Serialize(ref writer, value.LastOwnerID, options);
+                    formatterResolver.GetFormatterWithVerify<global::LibreMetaverse.UUID>().Serialize(ref writer, value.LastOwnerID, options);
                     writer.WriteRaw(GetSpan_UUID());
-                    (formatterResolver).GetFormatterWithVerify<global::LibreMetaverse.UUID>().Serialize(ref writer, value.UUID, options);
+                    formatterResolver.GetFormatterWithVerify<global::LibreMetaverse.UUID>().Serialize(ref writer, value.UUID, options);
                     writer.WriteRaw(GetSpan_ParentUUID());
-                    (formatterResolver).GetFormatterWithVerify<global::LibreMetaverse.UUID>().Serialize(ref writer, value.ParentUUID, options);
+                    formatterResolver.GetFormatterWithVerify<global::LibreMetaverse.UUID>().Serialize(ref writer, value.ParentUUID, options);
                     writer.WriteRaw(GetSpan_Name());
-                    (formatterResolver).GetFormatterWithVerify<string>().Serialize(ref writer, value.Name, options);
+                    formatterResolver.GetFormatterWithVerify<string>().Serialize(ref writer, value.Name, options);
                     writer.WriteRaw(GetSpan_OwnerID());
-                    (formatterResolver).GetFormatterWithVerify<global::LibreMetaverse.UUID>().Serialize(ref writer, value.OwnerID, options);
+                    formatterResolver.GetFormatterWithVerify<global::LibreMetaverse.UUID>().Serialize(ref writer, value.OwnerID, options);
                 }
             }
 
