@@ -15,9 +15,6 @@ using global::LibreMetaverse;
 
 namespace MessagePack
 {
-    using LibreMetaverse;
-    using LibreMetaverse.Voice;
-
     using global::LibreMetaverse;
 
     using global::LibreMetaverse.StructuredData;
