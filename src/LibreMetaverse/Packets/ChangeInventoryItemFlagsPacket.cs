@@ -227,12 +227,12 @@ namespace LibreMetaverse.Packets
 
         public override byte[] ToBytes(IByteBufferPool pool, ref int size)
         {
-            return ToBytes(); // No pooling (for now) 
+            return ToBytes(); // No pooling
         }
 
         public override byte[][] ToBytesMultiple(IByteBufferPool pool, out int[] sizes)
         {
-            // no pooling for now
+            // No pooling
             var segments = ToBytesMultiple();
             sizes = new int[segments.Length];
 

@@ -250,7 +250,7 @@ namespace LibreMetaverse.Packets
                 GeneratedEnsure.EnsureRemaining(bytes, i, 16, nameof(GroupID));
                 GroupID.ToBytes(bytes, i); i += 16;
             }
-            #endregion Accessors
+            #endregion Packing Functions
 
             public OSDMap ToOSD()
             {
@@ -461,7 +461,7 @@ namespace LibreMetaverse.Packets
                 GeneratedEnsure.EnsureRemaining(bytes, i, 1, nameof(State));
                 bytes[i++] = State;
             }
-            #endregion Accessors
+            #endregion Packing Functions
 
             public OSDMap ToOSD()
             {

@@ -124,7 +124,7 @@ namespace LibreMetaverse.Packets
             do
             {
                 int haveVarLength = 0, objectCount = 0, objectsStart = var;
-                // Check if we need multiple packets
+                // Count the blocks that fit in this packet
                 for (i = objectsStart; (fixedLength + haveVarLength + acksLength) < MTU && i < ObjectData.Length; i++)
                 {
                     int packetObjectDataLength = ObjectData[i].Length;

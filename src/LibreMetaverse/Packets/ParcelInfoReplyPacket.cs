@@ -357,9 +357,7 @@ namespace LibreMetaverse.Packets
         }
 
         #endregion Packet Accessors
-        // ======================================================
         // SERIALIZATION SUPPORT
-        // ======================================================
 
         public override OSDMap PacketToOSD()
         {

@@ -16,7 +16,7 @@ namespace LibreMetaverse.Packets
         {
             get
             {
-                int length = 10; // HEADER_MIN_BYTES
+                int length = 10;
                 if (DataBlock != null) { length += DataBlock.Length; }
                 return length;
             }
@@ -52,7 +52,6 @@ namespace LibreMetaverse.Packets
             this.Header.FromBytes(bytes, ref i, ref packetEnd);
 
             // Inline zero-decode when sender indicated Zerocoded.
-            // Operate solely on the outer `bytes`/`packetEnd`.
             if (this.Header.Zerocoded && zeroBuffer != null)
             {
                 int postZeroEnd = Helpers.ZeroDecode(bytes, packetEnd + 1, zeroBuffer) - 1;
@@ -73,7 +72,7 @@ namespace LibreMetaverse.Packets
 
         public override byte[] ToBytes()
         {
-            int length = 10; // HEADER_MIN_BYTES
+            int length = 10;
             if (DataBlock != null) { length += DataBlock.Length; }
 
             if (this.Header.AckList != null && this.Header.AckList.Length > 0)
@@ -106,7 +105,7 @@ namespace LibreMetaverse.Packets
                 acksLength = ackBytes.Length;
             }
 
-            int length = 10 + acksLength; // HEADER_MIN_BYTES
+            int length = 10 + acksLength;
             if (DataBlock != null) { length += DataBlock.Length; }
 
             byte[] bytes = new byte[length];
@@ -123,7 +122,7 @@ namespace LibreMetaverse.Packets
 
         public override byte[] ToBytes(IByteBufferPool pool, ref int size)
         {
-            int length = 10; // HEADER_MIN_BYTES
+            int length = 10;
             if (DataBlock != null) { length += DataBlock.Length; }
 
             if (this.Header.AckList != null && this.Header.AckList.Length > 0)

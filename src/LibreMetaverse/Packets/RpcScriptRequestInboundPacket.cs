@@ -17,7 +17,7 @@ namespace LibreMetaverse.Packets
         {
             get
             {
-                int length = 10; // HEADER_MIN_BYTES
+                int length = 10;
                 if (TargetBlock != null) { length += TargetBlock.Length; }
                 if (DataBlock != null) { length += DataBlock.Length; }
                 return length;
@@ -55,7 +55,6 @@ namespace LibreMetaverse.Packets
             this.Header.FromBytes(bytes, ref i, ref packetEnd);
 
             // Inline zero-decode when sender indicated Zerocoded.
-            // Operate solely on the outer `bytes`/`packetEnd`.
             if (this.Header.Zerocoded && zeroBuffer != null)
             {
                 int postZeroEnd = Helpers.ZeroDecode(bytes, packetEnd + 1, zeroBuffer) - 1;
@@ -80,7 +79,7 @@ namespace LibreMetaverse.Packets
 
         public override byte[] ToBytes()
         {
-            int length = 10; // HEADER_MIN_BYTES
+            int length = 10;
             if (TargetBlock != null) { length += TargetBlock.Length; }
             if (DataBlock != null) { length += DataBlock.Length; }
 
@@ -115,7 +114,7 @@ namespace LibreMetaverse.Packets
                 acksLength = ackBytes.Length;
             }
 
-            int length = 10 + acksLength; // HEADER_MIN_BYTES
+            int length = 10 + acksLength;
             if (TargetBlock != null) { length += TargetBlock.Length; }
             if (DataBlock != null) { length += DataBlock.Length; }
 
@@ -134,7 +133,7 @@ namespace LibreMetaverse.Packets
 
         public override byte[] ToBytes(IByteBufferPool pool, ref int size)
         {
-            int length = 10; // HEADER_MIN_BYTES
+            int length = 10;
             if (TargetBlock != null) { length += TargetBlock.Length; }
             if (DataBlock != null) { length += DataBlock.Length; }
 

@@ -9,7 +9,7 @@ namespace LibreMetaverse.Packets
 {
     /// <summary>
     /// Generated file do not edit. 
-    /// Edit the file in PacketDefinitions.xml instead
+    /// Edit message_template.msg instead
     /// </summary>
     public sealed class StartPingCheckPacket : Packet
     {

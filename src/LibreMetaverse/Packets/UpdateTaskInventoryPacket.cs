@@ -57,7 +57,7 @@ namespace LibreMetaverse.Packets
                 if (_map.TryGetValue("AgentID", out tmp)) { AgentID = tmp.AsUUID();}
                 if (_map.TryGetValue("SessionID", out tmp)) { SessionID = tmp.AsUUID();}
             }
-            /// <summary>Entry point for llsd and other decoding, produces pretty output</summary>
+            /// <summary>Writes the fields as readable text</summary>
             internal void DecodeBlock(string _pktName, string _blockName, ref StringBuilder _result) {
                 string _v;
                 if (!PacketDecoder.TrySpecialDecode($"{_pktName}.{_blockName}.AgentID", this.AgentID, out _v)) { _result.AppendFormat("{0,30}: {1,-40} [{2}]\n", "AgentID", this.AgentID, "UUID"); } else { _result.AppendLine(_v); }
@@ -104,7 +104,7 @@ namespace LibreMetaverse.Packets
                 if (_map.TryGetValue("LocalID", out tmp)) { var b = tmp.AsBinary(); LocalID = b != null && b.Length >= 4 ? Utils.BytesToUInt(b) : 0;}
                 if (_map.TryGetValue("Key", out tmp)) { Key = (byte)tmp.AsInteger();}
             }
-            /// <summary>Entry point for llsd and other decoding, produces pretty output</summary>
+            /// <summary>Writes the fields as readable text</summary>
             internal void DecodeBlock(string _pktName, string _blockName, ref StringBuilder _result) {
                 string _v;
                 if (!PacketDecoder.TrySpecialDecode($"{_pktName}.{_blockName}.LocalID", this.LocalID, out _v)) { _result.AppendFormat("{0,30}: {1,-40} [{2}]\n", "LocalID", this.LocalID, "uint"); } else { _result.AppendLine(_v); }
@@ -316,7 +316,7 @@ namespace LibreMetaverse.Packets
                 if (_map.TryGetValue("CreationDate", out tmp)) { CreationDate = tmp.AsInteger();}
                 if (_map.TryGetValue("CRC", out tmp)) { var b = tmp.AsBinary(); CRC = b != null && b.Length >= 4 ? Utils.BytesToUInt(b) : 0;}
             }
-            /// <summary>Entry point for llsd and other decoding, produces pretty output</summary>
+            /// <summary>Writes the fields as readable text</summary>
             internal void DecodeBlock(string _pktName, string _blockName, ref StringBuilder _result) {
                 string _v;
                 if (!PacketDecoder.TrySpecialDecode($"{_pktName}.{_blockName}.ItemID", this.ItemID, out _v)) { _result.AppendFormat("{0,30}: {1,-40} [{2}]\n", "ItemID", this.ItemID, "UUID"); } else { _result.AppendLine(_v); }
@@ -346,11 +346,8 @@ namespace LibreMetaverse.Packets
 
         #endregion Block Classes
         #region Packet Data Members
-        /// <summary>Declared type was AgentDataBlock</summary>
         public AgentDataBlock AgentData;
-        /// <summary>Declared type was UpdateDataBlock</summary>
         public UpdateDataBlock UpdateData;
-        /// <summary>Declared type was InventoryDataBlock</summary>
         public InventoryDataBlock InventoryData;
         public override int Length { 
             get { 
@@ -386,7 +383,7 @@ namespace LibreMetaverse.Packets
 
         /// <summary>
         /// Constructor, takes a byte array of the packet data, 
-        /// Handles Zerocoding before the Header is decoded but after the rest 
+        /// Handles Zerocoding after the Header is decoded and before the rest 
         /// of the packet body is decoded
         /// </summary>
         /// <param name="bytes">Raw, single packet buffer</param>
