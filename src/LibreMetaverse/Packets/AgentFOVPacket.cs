@@ -73,7 +73,7 @@ returnmap["CircuitCode"] = OSD.FromBinary(Utils.UIntToBytes(CircuitCode));
                 if(_map.TryGetValue("SessionID", out tmp))
                     SessionID = tmp.AsUUID();
                 if(_map.TryGetValue("CircuitCode", out tmp))
-                { byte[] b = tmp.AsBinary(); CircuitCode = (b != null && b.Length >= 4) ? (uint)Utils.BytesToUInt(b) : 0; }
+                { byte[] b = tmp.AsBinary(); CircuitCode = (b != null && b.Length >= 4) ? Utils.BytesToUInt(b) : 0; }
             }internal void DecodeBlock(string _pktName, string _blockName, ref StringBuilder _result)
             {
                 string formatted;
@@ -149,7 +149,7 @@ returnmap["VerticalAngle"] = OSD.FromReal(VerticalAngle);
             {
                 OSD tmp;
                 if(_map.TryGetValue("GenCounter", out tmp))
-                { byte[] b = tmp.AsBinary(); GenCounter = (b != null && b.Length >= 4) ? (uint)Utils.BytesToUInt(b) : 0; }
+                { byte[] b = tmp.AsBinary(); GenCounter = (b != null && b.Length >= 4) ? Utils.BytesToUInt(b) : 0; }
                 if(_map.TryGetValue("VerticalAngle", out tmp))
                     VerticalAngle = (float)tmp.AsReal();
             }internal void DecodeBlock(string _pktName, string _blockName, ref StringBuilder _result)

@@ -132,7 +132,7 @@ namespace LibreMetaverse.Packets
             _result.AppendFormat("{0,30}\n", "-- DataBlock --");
             if (DataBlock != null)
             {
-                DataBlock.DecodeBlock(pktName, (string) "DataBlock", ref _result);
+                DataBlock.DecodeBlock(pktName, "DataBlock", ref _result);
             }
         }
 

@@ -443,7 +443,7 @@ namespace LibreMetaverse.Packets
                         i += varlen;
                     }
                     else { CharterMember = Array.Empty<byte>(); }
-                    Flags = (uint)(((uint)bytes[i++] << 0) + ((uint)bytes[i++] << 8) + ((uint)bytes[i++] << 16) + ((uint)bytes[i++] << 24));
+                    Flags = ((uint)bytes[i++] << 0) + ((uint)bytes[i++] << 8) + ((uint)bytes[i++] << 16) + ((uint)bytes[i++] << 24);
                 }
                 catch (Exception)
                 {

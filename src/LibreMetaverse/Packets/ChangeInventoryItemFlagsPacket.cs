@@ -446,7 +446,7 @@ namespace LibreMetaverse.Packets
                 if (_map.TryGetValue("Flags", out sd))
                 { 
                     var __bin = sd.AsBinary();
-                    Flags = (uint)(__bin != null && __bin.Length >= 4 ? Utils.BytesToUInt(__bin) : 0);
+                    Flags = __bin != null && __bin.Length >= 4 ? Utils.BytesToUInt(__bin) : 0;
                 }
             }
 

@@ -363,7 +363,7 @@ namespace LibreMetaverse.Packets
                 if (_map.TryGetValue("CallbackID", out var tmp_CallbackID))
                 {
                     var tmp_bin = tmp_CallbackID.AsBinary();
-                    CallbackID = tmp_bin != null && tmp_bin.Length >= 4 ? (uint)Utils.BytesToUInt(tmp_bin) : 0;
+                    CallbackID = tmp_bin != null && tmp_bin.Length >= 4 ? Utils.BytesToUInt(tmp_bin) : 0;
                 }
                 if (_map.TryGetValue("FolderID", out var tmp_FolderID))
                 {
@@ -376,7 +376,7 @@ namespace LibreMetaverse.Packets
                 if (_map.TryGetValue("NextOwnerMask", out var tmp_NextOwnerMask))
                 {
                     var tmp_bin = tmp_NextOwnerMask.AsBinary();
-                    NextOwnerMask = tmp_bin != null && tmp_bin.Length >= 4 ? (uint)Utils.BytesToUInt(tmp_bin) : 0;
+                    NextOwnerMask = tmp_bin != null && tmp_bin.Length >= 4 ? Utils.BytesToUInt(tmp_bin) : 0;
                 }
                 if (_map.TryGetValue("Type", out var tmp_Type))
                 {

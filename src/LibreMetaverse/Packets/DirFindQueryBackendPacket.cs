@@ -101,7 +101,7 @@ namespace LibreMetaverse.Packets
                     QueryFlags = (uint)(bytes[i++] + (bytes[i++] << 8) + (bytes[i++] << 16) + (bytes[i++] << 24));
                     QueryStart = ((int)(bytes[i++] + (bytes[i++] << 8) + (bytes[i++] << 16) + (bytes[i++] << 24)));
                     EstateID = (uint)(bytes[i++] + (bytes[i++] << 8) + (bytes[i++] << 16) + (bytes[i++] << 24));
-                    Godlike = (bytes[i++] != 0) ? (bool)true : (bool)false;
+                    Godlike = (bytes[i++] != 0) ? true : false;
                 }
                 catch (Exception)
                 {

@@ -364,10 +364,10 @@ namespace LibreMetaverse.Packets
             {
                 if (_map.TryGetValue("QueryID", out OSD __QueryID)) { QueryID = __QueryID.AsUUID(); }
                 if (_map.TryGetValue("QueryText", out OSD __QueryText)) { QueryText = (__QueryText.Type == OSDType.String) ? Utils.StringToBytes(__QueryText.AsString()) : __QueryText.AsBinary() ?? Array.Empty<byte>(); }
-                if (_map.TryGetValue("QueryFlags", out OSD __QueryFlags)) { { byte[] b = __QueryFlags.AsBinary(); QueryFlags = b != null && b.Length >= 4 ? (uint)Utils.BytesToUInt(b) : 0u; } }
+                if (_map.TryGetValue("QueryFlags", out OSD __QueryFlags)) { { byte[] b = __QueryFlags.AsBinary(); QueryFlags = b != null && b.Length >= 4 ? Utils.BytesToUInt(b) : 0u; } }
                 if (_map.TryGetValue("Category", out OSD __Category)) { Category = (sbyte)__Category.AsInteger(); }
                 if (_map.TryGetValue("SimName", out OSD __SimName)) { SimName = (__SimName.Type == OSDType.String) ? Utils.StringToBytes(__SimName.AsString()) : __SimName.AsBinary() ?? Array.Empty<byte>(); }
-                if (_map.TryGetValue("QueryStart", out OSD __QueryStart)) { QueryStart = (int)__QueryStart.AsInteger(); }
+                if (_map.TryGetValue("QueryStart", out OSD __QueryStart)) { QueryStart = __QueryStart.AsInteger(); }
             }
 
             internal void DecodeBlock(string _pktName, string _blockName, ref StringBuilder _result)

@@ -221,7 +221,7 @@ namespace LibreMetaverse.Packets
                     ["QueryID"] = LibreMetaverse.StructuredData.OSD.FromUUID(QueryID),
                     ["QueryText"] = (QueryText != null ? LibreMetaverse.StructuredData.OSD.FromBinary(QueryText) : LibreMetaverse.StructuredData.OSD.FromBinary(System.Array.Empty<byte>())),
                     ["QueryFlags"] = LibreMetaverse.StructuredData.OSD.FromBinary(Utils.UIntToBytes(QueryFlags)),
-                    ["QueryStart"] = LibreMetaverse.StructuredData.OSD.FromInteger((int)QueryStart),
+                    ["QueryStart"] = LibreMetaverse.StructuredData.OSD.FromInteger(QueryStart),
 
                 };
             }

@@ -277,7 +277,7 @@ namespace LibreMetaverse.Packets
                 if (_map.TryGetValue("EventID", out tmp))
                 {
                     var binary = tmp.AsBinary();
-                    this.EventID = (uint)(binary != null && binary.Length >= 4 ? Utils.BytesToUInt(binary) : 0);
+                    this.EventID = binary != null && binary.Length >= 4 ? Utils.BytesToUInt(binary) : 0;
                 }
             }
             internal void DecodeBlock(string _pktName, string _blockName, ref StringBuilder _result)

@@ -184,7 +184,7 @@ namespace LibreMetaverse.Packets
 					GodID = new UUID(bytes, i); i += 16;
 					GodSessionID = new UUID(bytes, i); i += 16;
 					AgentID = new UUID(bytes, i); i += 16;
-					KickFlags = bytes[i++] + (uint)((uint)bytes[i++] << 8) + ((uint)bytes[i++] << 16) + ((uint)bytes[i++] << 24);
+					KickFlags = bytes[i++] + ((uint)bytes[i++] << 8) + ((uint)bytes[i++] << 16) + ((uint)bytes[i++] << 24);
 					int Length = bytes[i++] + (bytes[i++] << 8);
 					if(Length > 0) {
 						Reason = new byte[Length];
@@ -234,7 +234,7 @@ namespace LibreMetaverse.Packets
 				if (_map.TryGetValue("AgentID", out _tmp)) { AgentID = _tmp.AsUUID(); }
 				if (_map.TryGetValue("KickFlags", out _tmp)) {
 					byte[] raw = _tmp.AsBinary();
-					KickFlags = raw != null && raw.Length >= 4 ? (uint)Utils.BytesToUInt(raw) : 0;
+					KickFlags = raw != null && raw.Length >= 4 ? Utils.BytesToUInt(raw) : 0;
 				}
 				if (_map.TryGetValue("Reason", out _tmp)) {
 					Reason = _tmp.Type != OSDType.String ? _tmp.AsBinary() ?? Array.Empty<byte>() : Utils.StringToBytes(_tmp.AsString()); }

@@ -178,7 +178,7 @@ namespace LibreMetaverse.Packets
 			{
 				try {
 					SessionID = new UUID(bytes, i); i += 16;
-					Flags = bytes[i++] + (uint)((uint)bytes[i++] << 8) + ((uint)bytes[i++] << 16) + ((uint)bytes[i++] << 24);
+					Flags = bytes[i++] + ((uint)bytes[i++] << 8) + ((uint)bytes[i++] << 16) + ((uint)bytes[i++] << 24);
 				}
 				catch (Exception)
 				{
@@ -204,7 +204,7 @@ namespace LibreMetaverse.Packets
 				if (_map.TryGetValue("SessionID", out _tmp)) { SessionID = _tmp.AsUUID(); }
 				if (_map.TryGetValue("Flags", out _tmp)) {
 					byte[] raw = _tmp.AsBinary();
-					Flags = raw != null && raw.Length >= 4 ? (uint)Utils.BytesToUInt(raw) : 0;
+					Flags = raw != null && raw.Length >= 4 ? Utils.BytesToUInt(raw) : 0;
 				}
 			}
 			internal void DecodeBlock(string _pktName, string _blockName, ref StringBuilder _result)

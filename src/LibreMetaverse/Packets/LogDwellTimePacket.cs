@@ -254,11 +254,11 @@ namespace LibreMetaverse.Packets
 				}
 				if (_map.TryGetValue("RegionX", out var tmp_RegionX)) {
 					byte[] bytes_RegionX = tmp_RegionX.AsBinary();
-					this.RegionX = (bytes_RegionX != null && bytes_RegionX.Length >= 4) ? (uint)Utils.BytesToUInt(bytes_RegionX) : 0;
+					this.RegionX = (bytes_RegionX != null && bytes_RegionX.Length >= 4) ? Utils.BytesToUInt(bytes_RegionX) : 0;
 				}
 				if (_map.TryGetValue("RegionY", out var tmp_RegionY)) {
 					byte[] bytes_RegionY = tmp_RegionY.AsBinary();
-					this.RegionY = (bytes_RegionY != null && bytes_RegionY.Length >= 4) ? (uint)Utils.BytesToUInt(bytes_RegionY) : 0;
+					this.RegionY = (bytes_RegionY != null && bytes_RegionY.Length >= 4) ? Utils.BytesToUInt(bytes_RegionY) : 0;
 				}
 				if (_map.TryGetValue("AvgAgentsInView", out var tmp_AvgAgentsInView)) {
 					this.AvgAgentsInView = (byte)tmp_AvgAgentsInView.AsInteger();

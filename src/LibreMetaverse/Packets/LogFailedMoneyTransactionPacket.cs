@@ -279,10 +279,10 @@ namespace LibreMetaverse.Packets
                 if( _map.TryGetValue("TransactionTime", out OSD _TransactionTime) )
 {
 var _tmpDataBytes = _TransactionTime.AsBinary();
-TransactionTime = (uint)((_tmpDataBytes != null && _tmpDataBytes.Length >= 4) ? LibreMetaverse.Utils.BytesToUInt(_tmpDataBytes) : 0);
+TransactionTime = (_tmpDataBytes != null && _tmpDataBytes.Length >= 4) ? LibreMetaverse.Utils.BytesToUInt(_tmpDataBytes) : 0;
 }
                 if( _map.TryGetValue("TransactionType", out OSD _TransactionType) )
-                    TransactionType = (int)_TransactionType.AsInteger();
+                    TransactionType = _TransactionType.AsInteger();
                 if( _map.TryGetValue("SourceID", out OSD _SourceID) )
                     SourceID = _SourceID.AsUUID();
                 if( _map.TryGetValue("DestID", out OSD _DestID) )
@@ -290,21 +290,21 @@ TransactionTime = (uint)((_tmpDataBytes != null && _tmpDataBytes.Length >= 4) ? 
                 if( _map.TryGetValue("Flags", out OSD _Flags) )
                     Flags = (byte)_Flags.AsInteger();
                 if( _map.TryGetValue("Amount", out OSD _Amount) )
-                    Amount = (int)_Amount.AsInteger();
+                    Amount = _Amount.AsInteger();
                 if( _map.TryGetValue("SimulatorIP", out OSD _SimulatorIP) )
 {
 var _tmpDataBytes = _SimulatorIP.AsBinary();
-SimulatorIP = (uint)((_tmpDataBytes != null && _tmpDataBytes.Length >= 4) ? LibreMetaverse.Utils.BytesToUInt(_tmpDataBytes) : 0);
+SimulatorIP = (_tmpDataBytes != null && _tmpDataBytes.Length >= 4) ? LibreMetaverse.Utils.BytesToUInt(_tmpDataBytes) : 0;
 }
                 if( _map.TryGetValue("GridX", out OSD _GridX) )
 {
 var _tmpDataBytes = _GridX.AsBinary();
-GridX = (uint)((_tmpDataBytes != null && _tmpDataBytes.Length >= 4) ? LibreMetaverse.Utils.BytesToUInt(_tmpDataBytes) : 0);
+GridX = (_tmpDataBytes != null && _tmpDataBytes.Length >= 4) ? LibreMetaverse.Utils.BytesToUInt(_tmpDataBytes) : 0;
 }
                 if( _map.TryGetValue("GridY", out OSD _GridY) )
 {
 var _tmpDataBytes = _GridY.AsBinary();
-GridY = (uint)((_tmpDataBytes != null && _tmpDataBytes.Length >= 4) ? LibreMetaverse.Utils.BytesToUInt(_tmpDataBytes) : 0);
+GridY = (_tmpDataBytes != null && _tmpDataBytes.Length >= 4) ? LibreMetaverse.Utils.BytesToUInt(_tmpDataBytes) : 0;
 }
                 if( _map.TryGetValue("FailureType", out OSD _FailureType) )
                     FailureType = (byte)_FailureType.AsInteger();

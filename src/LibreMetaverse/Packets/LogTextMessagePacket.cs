@@ -107,7 +107,7 @@ namespace LibreMetaverse.Packets
                 if (_map.TryGetValue("ToAgentId", out osd)) { ToAgentId = osd.AsUUID(); }
                 if (_map.TryGetValue("GlobalX", out osd)) { GlobalX = osd.AsReal(); }
                 if (_map.TryGetValue("GlobalY", out osd)) { GlobalY = osd.AsReal(); }
-                if (_map.TryGetValue("Time", out osd)) { byte[] t = osd.AsBinary(); Time = t != null && t.Length >= 4 ? (uint)Utils.BytesToUInt(t) : 0; }
+                if (_map.TryGetValue("Time", out osd)) { byte[] t = osd.AsBinary(); Time = t != null && t.Length >= 4 ? Utils.BytesToUInt(t) : 0; }
                 if (_map.TryGetValue("Message", out osd)) { Message = osd.Type != OSDType.String ? osd.AsBinary() ?? Array.Empty<byte>() : Utils.StringToBytes(osd.AsString()); }
             }
 

@@ -46,13 +46,13 @@ namespace LibreMetaverse.Packets
                 try
                 {
                     IP = ((uint)((bytes[i++] + (bytes[i++] << 8) + (bytes[i++] << 16)) + (bytes[i++] << 24)));
-                    Port = (ushort)((ushort)(bytes[i++] << 8) + bytes[i++]);
+                    Port = (ushort)((bytes[i++] << 8) + bytes[i++]);
                     PublicIP = ((uint)((bytes[i++] + (bytes[i++] << 8) + (bytes[i++] << 16)) + (bytes[i++] << 24)));
-                    PublicPort = (ushort)((ushort)(bytes[i++] << 8) + bytes[i++]);
+                    PublicPort = (ushort)((bytes[i++] << 8) + bytes[i++]);
                     RegionID = new UUID(bytes, i); i += 16;
                     int nameLength = bytes[i++];
                     if (nameLength > 0) {Name = new byte[nameLength]; Buffer.BlockCopy(bytes, i, Name, 0, nameLength); i += nameLength;} else { Name = Array.Empty<byte>(); }
-                    SimAccess = (byte)(bytes[i++]);
+                    SimAccess = bytes[i++];
                 }
                 catch (Exception)
                 {

@@ -165,7 +165,7 @@ namespace LibreMetaverse.Packets
             public void FromOSD(OSDMap _map)
             {
                 OSD value;
-                if (_map.TryGetValue("ObjectLocalID", out value)) { byte[] b = value.AsBinary(); ObjectLocalID = b != null && b.Length >= 4 ? (uint)Utils.BytesToUInt(b) : 0; }
+                if (_map.TryGetValue("ObjectLocalID", out value)) { byte[] b = value.AsBinary(); ObjectLocalID = b != null && b.Length >= 4 ? Utils.BytesToUInt(b) : 0; }
                 if (_map.TryGetValue("SaleType", out value)) { SaleType = (byte)value.AsInteger(); }
                 if (_map.TryGetValue("SalePrice", out value)) { SalePrice = value.AsInteger(); }
             }

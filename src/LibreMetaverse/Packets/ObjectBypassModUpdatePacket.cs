@@ -81,8 +81,8 @@ namespace LibreMetaverse.Packets
             {
                 try
                 {
-                    ObjectLocalID = (uint)(bytes[i++] + ((uint)bytes[i++] << 8) + ((uint)bytes[i++] << 16) + ((uint)bytes[i++] << 24));
-                    PropertyID = (byte)bytes[i++];
+                    ObjectLocalID = bytes[i++] + ((uint)bytes[i++] << 8) + ((uint)bytes[i++] << 16) + ((uint)bytes[i++] << 24);
+                    PropertyID = bytes[i++];
                     int bytesLength = bytes[i++] + (bytes[i++] << 8);
                     if (bytesLength > 0)
                     {
@@ -121,7 +121,7 @@ namespace LibreMetaverse.Packets
 
             public void FromOSD(OSDMap _map)
             {
-                if (_map.TryGetValue("ObjectLocalID", out var o)) { var b = o.AsBinary(); this.ObjectLocalID = (uint)(b != null && b.Length >= 4 ? (int)Utils.BytesToUInt(b) : 0); }
+                if (_map.TryGetValue("ObjectLocalID", out var o)) { var b = o.AsBinary(); this.ObjectLocalID = b != null && b.Length >= 4 ? Utils.BytesToUInt(b) : 0; }
                 if (_map.TryGetValue("PropertyID", out o)) { PropertyID = (byte)o.AsInteger(); }
                 if (_map.TryGetValue("Value", out o)) { Value = o.Type == OSDType.String ? Utils.StringToBytes(o.AsString()) : (o.AsBinary() ?? Array.Empty<byte>()); }
             }
@@ -307,11 +307,11 @@ namespace LibreMetaverse.Packets
         {
             OSDMap map = new OSDMap();
             var array0 = new OSDArray(1);
-            array0.Add(AgentData != null ? (OSD)AgentData.ToOSD() : new OSDMap());
+            array0.Add(AgentData != null ? AgentData.ToOSD() : new OSDMap());
             map["AgentData"] = array0;
             var array1 = new OSDArray(ObjectData != null ? ObjectData.Length : 0);
             if (ObjectData != null)
-                for (int j = 0; j < ObjectData.Length; j++) { array1.Add(ObjectData[j] != null ? (OSD)ObjectData[j].ToOSD() : new OSDMap()); }
+                for (int j = 0; j < ObjectData.Length; j++) { array1.Add(ObjectData[j] != null ? ObjectData[j].ToOSD() : new OSDMap()); }
             map["ObjectData"] = array1;
             return map;
         }

@@ -139,7 +139,7 @@ namespace LibreMetaverse.Packets
             public void FromOSD(OSDMap _map)
             {
                 OSD value;
-                if (_map.TryGetValue("ObjectLocalID", out value)) { byte[] b = value.AsBinary(); ObjectLocalID = b != null && b.Length >= 4 ? (uint)Utils.BytesToUInt(b) : 0; }
+                if (_map.TryGetValue("ObjectLocalID", out value)) { byte[] b = value.AsBinary(); ObjectLocalID = b != null && b.Length >= 4 ? Utils.BytesToUInt(b) : 0; }
             }
             internal void DecodeBlock(string _pktName, string _blockName, ref StringBuilder _result)
             {

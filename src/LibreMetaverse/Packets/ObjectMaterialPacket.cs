@@ -73,7 +73,7 @@ namespace LibreMetaverse.Packets
             {
                 try
                 {
-                    ObjectLocalID = (uint)(bytes[i++] + ((uint)bytes[i++] << 8) + ((uint)bytes[i++] << 16) + ((uint)bytes[i++] << 24));
+                    ObjectLocalID = bytes[i++] + ((uint)bytes[i++] << 8) + ((uint)bytes[i++] << 16) + ((uint)bytes[i++] << 24);
                     Material = bytes[i++];
                 }
                 catch (Exception) { throw new MalformedDataException(); }
@@ -81,7 +81,7 @@ namespace LibreMetaverse.Packets
             public override void ToBytes(byte[] bytes, ref int i)
             {
                 GeneratedEnsure.EnsureRemaining(bytes, i, 4, nameof(ObjectLocalID)); Utils.UIntToBytes(ObjectLocalID, bytes, i); i += 4;
-                GeneratedEnsure.EnsureRemaining(bytes, i, 1, nameof(Material)); bytes[i++] = (byte)Material;
+                GeneratedEnsure.EnsureRemaining(bytes, i, 1, nameof(Material)); bytes[i++] = Material;
             }
 
             public OSDMap ToOSD() => new OSDMap
@@ -92,7 +92,7 @@ namespace LibreMetaverse.Packets
 
             public void FromOSD(OSDMap _map)
             {
-                if (_map.TryGetValue("ObjectLocalID", out var o)) { var b = o.AsBinary(); this.ObjectLocalID = (uint)(b != null && b.Length >= 4 ? (int)Utils.BytesToUInt(b) : 0); }
+                if (_map.TryGetValue("ObjectLocalID", out var o)) { var b = o.AsBinary(); this.ObjectLocalID = b != null && b.Length >= 4 ? Utils.BytesToUInt(b) : 0; }
                 if (_map.TryGetValue("Material", out o)) { Material = (byte)o.AsInteger(); }
             }
 
@@ -273,11 +273,11 @@ namespace LibreMetaverse.Packets
         {
             OSDMap map = new OSDMap();
             var array0 = new OSDArray(1);
-            array0.Add(AgentData != null ? (OSD)AgentData.ToOSD() : new OSDMap());
+            array0.Add(AgentData != null ? AgentData.ToOSD() : new OSDMap());
             map["AgentData"] = array0;
             var array1 = new OSDArray(ObjectData != null ? ObjectData.Length : 0);
             if (ObjectData != null)
-                for (int j = 0; j < ObjectData.Length; j++) { array1.Add(ObjectData[j] != null ? (OSD)ObjectData[j].ToOSD() : new OSDMap()); }
+                for (int j = 0; j < ObjectData.Length; j++) { array1.Add(ObjectData[j] != null ? ObjectData[j].ToOSD() : new OSDMap()); }
             map["ObjectData"] = array1;
             return map;
         }

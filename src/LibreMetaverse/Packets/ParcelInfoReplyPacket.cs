@@ -126,14 +126,14 @@ namespace LibreMetaverse.Packets
             int nameLength = bytes[i++];
             if (nameLength > 0) {
                 Name = new byte[nameLength];
-                Buffer.BlockCopy(bytes, i, Name, 0, (int)nameLength);
-                i += (int)nameLength;
+                Buffer.BlockCopy(bytes, i, Name, 0, nameLength);
+                i += nameLength;
             } else { Name = Array.Empty<byte>(); }
             int descLength = bytes[i++];
             if (descLength > 0) {
                 Desc = new byte[descLength];
-                Buffer.BlockCopy(bytes, i, Desc, 0, (int)descLength);
-                i += (int)descLength;
+                Buffer.BlockCopy(bytes, i, Desc, 0, descLength);
+                i += descLength;
             } else { Desc = Array.Empty<byte>(); }
             ActualArea = (int)((bytes[i++]) + (bytes[i++] << 8) + (bytes[i++] << 16) + (bytes[i++] << 24));
             BillableArea = (int)((bytes[i++]) + (bytes[i++] << 8) + (bytes[i++] << 16) + (bytes[i++] << 24));
@@ -144,8 +144,8 @@ namespace LibreMetaverse.Packets
             int simNameLength = bytes[i++];
             if (simNameLength > 0) {
                 SimName = new byte[simNameLength];
-                Buffer.BlockCopy(bytes, i, SimName, 0, (int)simNameLength);
-                i += (int)simNameLength;
+                Buffer.BlockCopy(bytes, i, SimName, 0, simNameLength);
+                i += simNameLength;
             } else { SimName = Array.Empty<byte>(); }
             SnapshotID = new UUID(bytes, i); i += 16;
             Dwell = Utils.BytesToFloat(bytes, i); i += 4;
@@ -224,8 +224,8 @@ namespace LibreMetaverse.Packets
                 if (_map.TryGetValue("OwnerID", out osd)) { OwnerID = osd.AsUUID(); }
                 if (_map.TryGetValue("Name", out osd)) { var __b = (osd.Type == OSDType.String) ? Utils.StringToBytes(osd.AsString()) : (osd.AsBinary() ?? Array.Empty<byte>()); Name = __b; }
                 if (_map.TryGetValue("Desc", out osd)) { var __b = (osd.Type == OSDType.String) ? Utils.StringToBytes(osd.AsString()) : (osd.AsBinary() ?? Array.Empty<byte>()); Desc = __b; }
-                if (_map.TryGetValue("ActualArea", out osd)) { ActualArea = (int)osd.AsInteger(); }
-                if (_map.TryGetValue("BillableArea", out osd)) { BillableArea = (int)osd.AsInteger(); }
+                if (_map.TryGetValue("ActualArea", out osd)) { ActualArea = osd.AsInteger(); }
+                if (_map.TryGetValue("BillableArea", out osd)) { BillableArea = osd.AsInteger(); }
                 if (_map.TryGetValue("Flags", out osd)) { Flags = (byte)osd.AsInteger(); }
                 if (_map.TryGetValue("GlobalX", out osd)) { GlobalX = (float)osd.AsReal(); }
                 if (_map.TryGetValue("GlobalY", out osd)) { GlobalY = (float)osd.AsReal(); }
@@ -233,8 +233,8 @@ namespace LibreMetaverse.Packets
                 if (_map.TryGetValue("SimName", out osd)) { var __b = (osd.Type == OSDType.String) ? Utils.StringToBytes(osd.AsString()) : (osd.AsBinary() ?? Array.Empty<byte>()); SimName = __b; }
                 if (_map.TryGetValue("SnapshotID", out osd)) { SnapshotID = osd.AsUUID(); }
                 if (_map.TryGetValue("Dwell", out osd)) { Dwell = (float)osd.AsReal(); }
-                if (_map.TryGetValue("SalePrice", out osd)) { SalePrice = (int)osd.AsInteger(); }
-                if (_map.TryGetValue("AuctionID", out osd)) { AuctionID = (int)osd.AsInteger(); }
+                if (_map.TryGetValue("SalePrice", out osd)) { SalePrice = osd.AsInteger(); }
+                if (_map.TryGetValue("AuctionID", out osd)) { AuctionID = osd.AsInteger(); }
             }
 
             internal void DecodeBlock(string _pktName, string _blockName, ref StringBuilder _result)

@@ -38,9 +38,9 @@ namespace LibreMetaverse.Packets
             public override void ToBytes(Byte[] bytes, ref int i)
             {
                 GeneratedEnsure.EnsureRemaining(bytes, i, 4, nameof(Flags));
-                Utils.UIntToBytes((uint)(Flags), bytes, i); i += 4;
+                Utils.UIntToBytes(Flags, bytes, i); i += 4;
                 GeneratedEnsure.EnsureRemaining(bytes, i, 4, nameof(Command));
-                Utils.UIntToBytes((uint)(Command), bytes, i); i += 4;
+                Utils.UIntToBytes(Command, bytes, i); i += 4;
                 GeneratedEnsure.EnsureRemaining(bytes, i, 4, nameof(Time));
                 Utils.FloatToBytes(Time, bytes, i); i += 4;
             }
@@ -48,8 +48,8 @@ namespace LibreMetaverse.Packets
             public OSDMap ToOSD()
             {
                 OSDMap map = new OSDMap();
-                map["Flags"] = OSD.FromBinary(Utils.UIntToBytes((uint)Flags));
-                map["Command"] = OSD.FromBinary(Utils.UIntToBytes((uint)Command));
+                map["Flags"] = OSD.FromBinary(Utils.UIntToBytes(Flags));
+                map["Command"] = OSD.FromBinary(Utils.UIntToBytes(Command));
                 map["Time"] = OSD.FromReal(Time);
                 return map;
             }
@@ -58,16 +58,16 @@ namespace LibreMetaverse.Packets
                 if (_map.TryGetValue("Flags", out var _tmp))
                 {
                     byte[] _bb = _tmp.AsBinary();
-                    Flags = _bb != null && _bb.Length >= 4 ? (uint)Utils.BytesToUInt(_bb) : 0U;
+                    Flags = _bb != null && _bb.Length >= 4 ? Utils.BytesToUInt(_bb) : 0U;
                 }
                 if (_map.TryGetValue("Command", out _tmp))
                 {
                     byte[] _bb = _tmp.AsBinary();
-                    Command = _bb != null && _bb.Length >= 4 ? (uint)Utils.BytesToUInt(_bb) : 0U;
+                    Command = _bb != null && _bb.Length >= 4 ? Utils.BytesToUInt(_bb) : 0U;
                 }
                 if (_map.TryGetValue("Time", out _tmp))
                 {
-                    Time = (float)(_tmp).AsReal();
+                    Time = (float)_tmp.AsReal();
                 }
             }
 

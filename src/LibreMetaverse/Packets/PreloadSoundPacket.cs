@@ -80,7 +80,7 @@ namespace LibreMetaverse.Packets
 
             {
                 if (DataBlock != null) { array[j++] = (byte) DataBlock.Length; for (int k = 0; k < DataBlock.Length; k++) { if (DataBlock[k] != null) { DataBlock[k].ToBytes(array, ref j); }} }
-                else { array[j++] = (byte) 0; }
+                else { array[j++] = 0; }
             }
             if ((null != Header.AckList) && (Header.AckList.Length > 0)) { Header.AcksToBytes(array, ref j); }
             return array;
@@ -181,7 +181,7 @@ namespace LibreMetaverse.Packets
             {
                 foreach (PreloadSoundPacket.DataBlockBlock blk in DataBlock)
                 {
-                    blk.DecodeBlock(pktName, (string) "DataBlock", ref _result);
+                    blk.DecodeBlock(pktName, "DataBlock", ref _result);
                     _result.AppendFormat("{0,32}\n", "***");
                 }
             }

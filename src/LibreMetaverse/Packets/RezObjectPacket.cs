@@ -299,13 +299,13 @@ namespace LibreMetaverse.Packets
                 bytes[i++] = (byte)(RezSelected ? 1 : 0);
                 bytes[i++] = (byte)(RemoveItem ? 1 : 0);
                 GeneratedEnsure.EnsureRemaining(bytes, i, 4, "ItemFlags");
-                Utils.UIntToBytes((uint)ItemFlags, bytes, i); i += 4;
+                Utils.UIntToBytes(ItemFlags, bytes, i); i += 4;
                 GeneratedEnsure.EnsureRemaining(bytes, i, 4, "GroupMask");
-                Utils.UIntToBytes((uint)GroupMask, bytes, i); i += 4;
+                Utils.UIntToBytes(GroupMask, bytes, i); i += 4;
                 GeneratedEnsure.EnsureRemaining(bytes, i, 4, "EveryoneMask");
-                Utils.UIntToBytes((uint)EveryoneMask, bytes, i); i += 4;
+                Utils.UIntToBytes(EveryoneMask, bytes, i); i += 4;
                 GeneratedEnsure.EnsureRemaining(bytes, i, 4, "NextOwnerMask");
-                Utils.UIntToBytes((uint)NextOwnerMask, bytes, i); i += 4;
+                Utils.UIntToBytes(NextOwnerMask, bytes, i); i += 4;
             }
             public OSDMap ToOSD()
             {
@@ -319,10 +319,10 @@ namespace LibreMetaverse.Packets
                     ["RayEndIsIntersection"] = OSD.FromBoolean(RayEndIsIntersection),
                     ["RezSelected"] = OSD.FromBoolean(RezSelected),
                     ["RemoveItem"] = OSD.FromBoolean(RemoveItem),
-                    ["ItemFlags"] = OSD.FromBinary(Utils.UIntToBytes((uint)ItemFlags)),
-                    ["GroupMask"] = OSD.FromBinary(Utils.UIntToBytes((uint)GroupMask)),
-                    ["EveryoneMask"] = OSD.FromBinary(Utils.UIntToBytes((uint)EveryoneMask)),
-                    ["NextOwnerMask"] = OSD.FromBinary(Utils.UIntToBytes((uint)NextOwnerMask))
+                    ["ItemFlags"] = OSD.FromBinary(Utils.UIntToBytes(ItemFlags)),
+                    ["GroupMask"] = OSD.FromBinary(Utils.UIntToBytes(GroupMask)),
+                    ["EveryoneMask"] = OSD.FromBinary(Utils.UIntToBytes(EveryoneMask)),
+                    ["NextOwnerMask"] = OSD.FromBinary(Utils.UIntToBytes(NextOwnerMask))
                 };
                 return map;
             }
@@ -340,22 +340,22 @@ namespace LibreMetaverse.Packets
                 if (_map.TryGetValue("ItemFlags", out tmp))
                 {
                     var _b1 = tmp.AsBinary();
-                    ItemFlags = (uint)(_b1 != null && _b1.Length >= 4 ? (int)Utils.BytesToUInt(_b1) : 0);
+                    ItemFlags = _b1 != null && _b1.Length >= 4 ? Utils.BytesToUInt(_b1) : 0;
                 }
                 if (_map.TryGetValue("GroupMask", out tmp))
                 {
                     var _b1 = tmp.AsBinary();
-                    GroupMask = (uint)(_b1 != null && _b1.Length >= 4 ? (int)Utils.BytesToUInt(_b1) : 0);
+                    GroupMask = _b1 != null && _b1.Length >= 4 ? Utils.BytesToUInt(_b1) : 0;
                 }
                 if (_map.TryGetValue("EveryoneMask", out tmp))
                 {
                     var _b1 = tmp.AsBinary();
-                    EveryoneMask = (uint)(_b1 != null && _b1.Length >= 4 ? (int)Utils.BytesToUInt(_b1) : 0);
+                    EveryoneMask = _b1 != null && _b1.Length >= 4 ? Utils.BytesToUInt(_b1) : 0;
                 }
                 if (_map.TryGetValue("NextOwnerMask", out tmp))
                 {
                     var _b1 = tmp.AsBinary();
-                    NextOwnerMask = (uint)(_b1 != null && _b1.Length >= 4 ? (int)Utils.BytesToUInt(_b1) : 0);
+                    NextOwnerMask = _b1 != null && _b1.Length >= 4 ? Utils.BytesToUInt(_b1) : 0;
                 }
             }
             internal void DecodeBlock(string _pktName, string _blockName, ref StringBuilder _result)
@@ -526,15 +526,15 @@ namespace LibreMetaverse.Packets
                 GeneratedEnsure.EnsureRemaining(bytes, i, 16, "GroupID");
                 GroupID.ToBytes(bytes, i); i += 16;
                 GeneratedEnsure.EnsureRemaining(bytes, i, 4, "BaseMask");
-                Utils.UIntToBytes((uint)BaseMask, bytes, i); i += 4;
+                Utils.UIntToBytes(BaseMask, bytes, i); i += 4;
                 GeneratedEnsure.EnsureRemaining(bytes, i, 4, "OwnerMask");
-                Utils.UIntToBytes((uint)OwnerMask, bytes, i); i += 4;
+                Utils.UIntToBytes(OwnerMask, bytes, i); i += 4;
                 GeneratedEnsure.EnsureRemaining(bytes, i, 4, "GroupMask");
-                Utils.UIntToBytes((uint)GroupMask, bytes, i); i += 4;
+                Utils.UIntToBytes(GroupMask, bytes, i); i += 4;
                 GeneratedEnsure.EnsureRemaining(bytes, i, 4, "EveryoneMask");
-                Utils.UIntToBytes((uint)EveryoneMask, bytes, i); i += 4;
+                Utils.UIntToBytes(EveryoneMask, bytes, i); i += 4;
                 GeneratedEnsure.EnsureRemaining(bytes, i, 4, "NextOwnerMask");
-                Utils.UIntToBytes((uint)NextOwnerMask, bytes, i); i += 4;
+                Utils.UIntToBytes(NextOwnerMask, bytes, i); i += 4;
                 bytes[i++] = (byte)(GroupOwned ? 1 : 0);
                 GeneratedEnsure.EnsureRemaining(bytes, i, 16, "TransactionID");
                 TransactionID.ToBytes(bytes, i); i += 16;
@@ -543,11 +543,11 @@ namespace LibreMetaverse.Packets
                 GeneratedEnsure.EnsureRemaining(bytes, i, 1, "InvType");
                 bytes[i++] = (byte)InvType;
                 GeneratedEnsure.EnsureRemaining(bytes, i, 4, "Flags");
-                Utils.UIntToBytes((uint)Flags, bytes, i); i += 4;
+                Utils.UIntToBytes(Flags, bytes, i); i += 4;
                 GeneratedEnsure.EnsureRemaining(bytes, i, 1, "SaleType");
                 bytes[i++] = SaleType;
                 GeneratedEnsure.EnsureRemaining(bytes, i, 4, "SalePrice");
-                Utils.IntToBytes((int)SalePrice, bytes, i); i += 4;
+                Utils.IntToBytes(SalePrice, bytes, i); i += 4;
                 if (Name != null)
                 {
                     GeneratedEnsure.EnsureRemaining(bytes, i, 1 + Name.Length, "Name");
@@ -573,9 +573,9 @@ namespace LibreMetaverse.Packets
                     bytes[i++] = 0;
                 }
                 GeneratedEnsure.EnsureRemaining(bytes, i, 4, "CreationDate");
-                Utils.IntToBytes((int)CreationDate, bytes, i); i += 4;
+                Utils.IntToBytes(CreationDate, bytes, i); i += 4;
                 GeneratedEnsure.EnsureRemaining(bytes, i, 4, "CRC");
-                Utils.UIntToBytes((uint)CRC, bytes, i); i += 4;
+                Utils.UIntToBytes(CRC, bytes, i); i += 4;
             }
             public OSDMap ToOSD()
             {
@@ -586,22 +586,22 @@ namespace LibreMetaverse.Packets
                     ["CreatorID"] = OSD.FromUUID(CreatorID),
                     ["OwnerID"] = OSD.FromUUID(OwnerID),
                     ["GroupID"] = OSD.FromUUID(GroupID),
-                    ["BaseMask"] = OSD.FromBinary(Utils.UIntToBytes((uint)BaseMask)),
-                    ["OwnerMask"] = OSD.FromBinary(Utils.UIntToBytes((uint)OwnerMask)),
-                    ["GroupMask"] = OSD.FromBinary(Utils.UIntToBytes((uint)GroupMask)),
-                    ["EveryoneMask"] = OSD.FromBinary(Utils.UIntToBytes((uint)EveryoneMask)),
-                    ["NextOwnerMask"] = OSD.FromBinary(Utils.UIntToBytes((uint)NextOwnerMask)),
+                    ["BaseMask"] = OSD.FromBinary(Utils.UIntToBytes(BaseMask)),
+                    ["OwnerMask"] = OSD.FromBinary(Utils.UIntToBytes(OwnerMask)),
+                    ["GroupMask"] = OSD.FromBinary(Utils.UIntToBytes(GroupMask)),
+                    ["EveryoneMask"] = OSD.FromBinary(Utils.UIntToBytes(EveryoneMask)),
+                    ["NextOwnerMask"] = OSD.FromBinary(Utils.UIntToBytes(NextOwnerMask)),
                     ["GroupOwned"] = OSD.FromBoolean(GroupOwned),
                     ["TransactionID"] = OSD.FromUUID(TransactionID),
                     ["Type"] = OSD.FromInteger(Type),
                     ["InvType"] = OSD.FromInteger(InvType),
-                    ["Flags"] = OSD.FromBinary(Utils.UIntToBytes((uint)Flags)),
+                    ["Flags"] = OSD.FromBinary(Utils.UIntToBytes(Flags)),
                     ["SaleType"] = OSD.FromInteger(SaleType),
                     ["SalePrice"] = OSD.FromInteger(SalePrice),
                     ["Name"] = Name != null ? OSD.FromBinary(Name) : OSD.FromBinary(Array.Empty<byte>()),
                     ["Description"] = Description != null ? OSD.FromBinary(Description) : OSD.FromBinary(Array.Empty<byte>()),
                     ["CreationDate"] = OSD.FromInteger(CreationDate),
-                    ["CRC"] = OSD.FromBinary(Utils.UIntToBytes((uint)CRC))
+                    ["CRC"] = OSD.FromBinary(Utils.UIntToBytes(CRC))
                 };
                 return map;
             }
@@ -616,27 +616,27 @@ namespace LibreMetaverse.Packets
                 if (_map.TryGetValue("BaseMask", out tmp))
                 {
                     var _b1 = tmp.AsBinary();
-                    BaseMask = (uint)(_b1 != null && _b1.Length >= 4 ? (int)Utils.BytesToUInt(_b1) : 0);
+                    BaseMask = _b1 != null && _b1.Length >= 4 ? Utils.BytesToUInt(_b1) : 0;
                 }
                 if (_map.TryGetValue("OwnerMask", out tmp))
                 {
                     var _b1 = tmp.AsBinary();
-                    OwnerMask = (uint)(_b1 != null && _b1.Length >= 4 ? (int)Utils.BytesToUInt(_b1) : 0);
+                    OwnerMask = _b1 != null && _b1.Length >= 4 ? Utils.BytesToUInt(_b1) : 0;
                 }
                 if (_map.TryGetValue("GroupMask", out tmp))
                 {
                     var _b1 = tmp.AsBinary();
-                    GroupMask = (uint)(_b1 != null && _b1.Length >= 4 ? (int)Utils.BytesToUInt(_b1) : 0);
+                    GroupMask = _b1 != null && _b1.Length >= 4 ? Utils.BytesToUInt(_b1) : 0;
                 }
                 if (_map.TryGetValue("EveryoneMask", out tmp))
                 {
                     var _b1 = tmp.AsBinary();
-                    EveryoneMask = (uint)(_b1 != null && _b1.Length >= 4 ? (int)Utils.BytesToUInt(_b1) : 0);
+                    EveryoneMask = _b1 != null && _b1.Length >= 4 ? Utils.BytesToUInt(_b1) : 0;
                 }
                 if (_map.TryGetValue("NextOwnerMask", out tmp))
                 {
                     var _b1 = tmp.AsBinary();
-                    NextOwnerMask = (uint)(_b1 != null && _b1.Length >= 4 ? (int)Utils.BytesToUInt(_b1) : 0);
+                    NextOwnerMask = _b1 != null && _b1.Length >= 4 ? Utils.BytesToUInt(_b1) : 0;
                 }
                 if (_map.TryGetValue("GroupOwned", out tmp)) { GroupOwned = tmp.AsBoolean(); }
                 if (_map.TryGetValue("TransactionID", out tmp)) { TransactionID = tmp.AsUUID(); }
@@ -645,7 +645,7 @@ namespace LibreMetaverse.Packets
                 if (_map.TryGetValue("Flags", out tmp))
                 {
                     var _b1 = tmp.AsBinary();
-                    Flags = (uint)(_b1 != null && _b1.Length >= 4 ? (int)Utils.BytesToUInt(_b1) : 0);
+                    Flags = _b1 != null && _b1.Length >= 4 ? Utils.BytesToUInt(_b1) : 0;
                 }
                 if (_map.TryGetValue("SaleType", out tmp)) { SaleType = (byte)tmp.AsInteger(); }
                 if (_map.TryGetValue("SalePrice", out tmp)) { SalePrice = tmp.AsInteger(); }
@@ -667,7 +667,7 @@ namespace LibreMetaverse.Packets
                 if (_map.TryGetValue("CRC", out tmp))
                 {
                     var _b1 = tmp.AsBinary();
-                    CRC = (uint)(_b1 != null && _b1.Length >= 4 ? (int)Utils.BytesToUInt(_b1) : 0);
+                    CRC = _b1 != null && _b1.Length >= 4 ? Utils.BytesToUInt(_b1) : 0;
                 }
             }
             internal void DecodeBlock(string _pktName, string _blockName, ref StringBuilder _result)

@@ -274,7 +274,7 @@ namespace LibreMetaverse.Packets
                     Flags = (uint)(bytes[i++] + (bytes[i++] << 8) + (bytes[i++] << 16) + (bytes[i++] << 24));
                     this.SaleType = bytes[i++];
                     SalePrice = bytes[i++] + (bytes[i++] << 8) + (bytes[i++] << 16) + (bytes[i++] << 24);
-                    int length = (int)bytes[i++];
+                    int length = bytes[i++];
                     if (length > 0)
                     {
                         Name = new byte[length];
@@ -285,7 +285,7 @@ namespace LibreMetaverse.Packets
                     {
                         Name = Array.Empty<byte>();
                     }
-                    length = (int)bytes[i++];
+                    length = bytes[i++];
                     if (length > 0)
                     {
                         Description = new byte[length];

@@ -205,12 +205,12 @@ namespace LibreMetaverse.Packets
                 OSD __datablockblock_gridx_raw;
                 if (_map.TryGetValue("GridX", out __datablockblock_gridx_raw))
                 {
-                    GridX = (uint)(__datablockblock_gridx_raw.AsBinary() is byte[] __datablockblock_gridx_b && __datablockblock_gridx_b.Length >= 4 ? Utils.BytesToUInt(__datablockblock_gridx_b) : 0);
+                    GridX = __datablockblock_gridx_raw.AsBinary() is byte[] __datablockblock_gridx_b && __datablockblock_gridx_b.Length >= 4 ? Utils.BytesToUInt(__datablockblock_gridx_b) : 0;
                 }
                 OSD __datablockblock_gridy_raw;
                 if (_map.TryGetValue("GridY", out __datablockblock_gridy_raw))
                 {
-                    GridY = (uint)(__datablockblock_gridy_raw.AsBinary() is byte[] __datablockblock_gridy_b && __datablockblock_gridy_b.Length >= 4 ? Utils.BytesToUInt(__datablockblock_gridy_b) : 0);
+                    GridY = __datablockblock_gridy_raw.AsBinary() is byte[] __datablockblock_gridy_b && __datablockblock_gridy_b.Length >= 4 ? Utils.BytesToUInt(__datablockblock_gridy_b) : 0;
                 }
                 OSD __datablockblock_taskid_raw;
                 if (_map.TryGetValue("TaskID", out __datablockblock_taskid_raw))

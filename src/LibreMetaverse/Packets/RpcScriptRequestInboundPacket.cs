@@ -278,12 +278,12 @@ namespace LibreMetaverse.Packets
             if (_map.TryGetValue("GridX", out _tmp))
             {
             var b = _tmp.AsBinary();
-            this.GridX = (uint)((b != null && b.Length >= 4) ? Utils.BytesToUInt(b) : 0);
+            this.GridX = (b != null && b.Length >= 4) ? Utils.BytesToUInt(b) : 0;
             }
             if (_map.TryGetValue("GridY", out _tmp))
             {
             var b = _tmp.AsBinary();
-            this.GridY = (uint)((b != null && b.Length >= 4) ? Utils.BytesToUInt(b) : 0);
+            this.GridY = (b != null && b.Length >= 4) ? Utils.BytesToUInt(b) : 0;
             }
             }
             internal void DecodeBlock(string _pktName, string _blockName, ref StringBuilder _result)
@@ -333,7 +333,7 @@ namespace LibreMetaverse.Packets
             this.ChannelID = new UUID(bytes, i); i += 16;
             this.IntValue = (uint)((bytes[i++]) + (bytes[i++] << 8) + (bytes[i++] << 16) + (bytes[i++] << 24));
             int length;
-            length = (int)(bytes[i++]) + (int)(bytes[i++] << 8);
+            length = bytes[i++] + (bytes[i++] << 8);
             if(length > 0)
             {
             this.StringValue = new byte[length];
@@ -405,7 +405,7 @@ namespace LibreMetaverse.Packets
             if (_map.TryGetValue("IntValue", out _tmp))
             {
             var b = _tmp.AsBinary();
-            this.IntValue = (uint)((b != null && b.Length >= 4) ? Utils.BytesToUInt(b) : 0);
+            this.IntValue = (b != null && b.Length >= 4) ? Utils.BytesToUInt(b) : 0;
             }
             if (_map.TryGetValue("StringValue", out _tmp))
             {

@@ -265,7 +265,7 @@ namespace LibreMetaverse.Packets
             try
             {
                 TakeControls = (bytes[i++] !=0);
-                Controls = (uint)((uint)(bytes[i++] + (bytes[i++] << 8) + (bytes[i++] << 16)) + (uint)(bytes[i++] << 24));
+                Controls = (uint)(bytes[i++] + (bytes[i++] << 8) + (bytes[i++] << 16)) + (uint)(bytes[i++] << 24);
                 PassToAgent = (bytes[i++] != 0);
             }
             catch (System.Exception)

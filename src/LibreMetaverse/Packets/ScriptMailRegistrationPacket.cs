@@ -65,7 +65,7 @@ namespace LibreMetaverse.Packets
                 GeneratedEnsure.EnsureRemaining(bytes, i, 16, nameof(TaskID));
                 TaskID.ToBytes(bytes, i); i += 16;
                 GeneratedEnsure.EnsureRemaining(bytes, i, 4, nameof(Flags));
-                Utils.UIntToBytes((uint)(Flags), bytes, i); i += 4;
+                Utils.UIntToBytes(Flags, bytes, i); i += 4;
             }
 
             public OSDMap ToOSD()
@@ -74,7 +74,7 @@ namespace LibreMetaverse.Packets
                 map["TargetIP"] = TargetIP != null ? OSD.FromBinary(TargetIP) : OSD.FromBinary(Array.Empty<byte>());
                 map["TargetPort"] = OSD.FromInteger(TargetPort);
                 map["TaskID"] = OSD.FromUUID(TaskID);
-                map["Flags"] = OSD.FromBinary(Utils.UIntToBytes((uint)Flags));
+                map["Flags"] = OSD.FromBinary(Utils.UIntToBytes(Flags));
                 return map;
             }
             public void FromOSD(OSDMap _map)
@@ -95,7 +95,7 @@ namespace LibreMetaverse.Packets
                 if (_map.TryGetValue("Flags", out _tmp))
                 {
                     byte[] _bb = _tmp.AsBinary();
-                    Flags = _bb != null && _bb.Length >= 4 ? (uint)Utils.BytesToUInt(_bb) : 0U;
+                    Flags = _bb != null && _bb.Length >= 4 ? Utils.BytesToUInt(_bb) : 0U;
                 }
             }
 

@@ -330,11 +330,11 @@ namespace LibreMetaverse.Packets
                     ["SessionID"] = OSD.FromUUID(SessionID),
                     ["AssetID"] = OSD.FromUUID(AssetID),
                     ["PosGlobal"] = OSD.FromVector3d(PosGlobal),
-                    ["To"] = To != null ? (OSD)OSD.FromBinary(To) : OSD.FromBinary(Array.Empty<byte>()),
-                    ["From"] = From != null ? (OSD)OSD.FromBinary(From) : OSD.FromBinary(Array.Empty<byte>()),
-                    ["Name"] = Name != null ? (OSD)OSD.FromBinary(Name) : OSD.FromBinary(Array.Empty<byte>()),
-                    ["Subject"] = Subject != null ? (OSD)OSD.FromBinary(Subject) : OSD.FromBinary(Array.Empty<byte>()),
-                    ["Msg"] = Msg != null ? (OSD)OSD.FromBinary(Msg) : OSD.FromBinary(Array.Empty<byte>()),
+                    ["To"] = To != null ? OSD.FromBinary(To) : OSD.FromBinary(Array.Empty<byte>()),
+                    ["From"] = From != null ? OSD.FromBinary(From) : OSD.FromBinary(Array.Empty<byte>()),
+                    ["Name"] = Name != null ? OSD.FromBinary(Name) : OSD.FromBinary(Array.Empty<byte>()),
+                    ["Subject"] = Subject != null ? OSD.FromBinary(Subject) : OSD.FromBinary(Array.Empty<byte>()),
+                    ["Msg"] = Msg != null ? OSD.FromBinary(Msg) : OSD.FromBinary(Array.Empty<byte>()),
                     ["AllowPublish"] = OSD.FromBoolean(AllowPublish),
                     ["MaturePublish"] = OSD.FromBoolean(MaturePublish)
                 };

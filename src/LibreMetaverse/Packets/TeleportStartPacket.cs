@@ -210,7 +210,7 @@ namespace LibreMetaverse.Packets
                 if (_map.TryGetValue("TeleportFlags", out tmp)) {
                     byte[] tmpBytes;
                     tmpBytes = tmp.AsBinary();
-                    TeleportFlags = (uint)((tmpBytes != null && tmpBytes.Length >= 4) ? Utils.BytesToUInt(tmpBytes) : 0);
+                    TeleportFlags = (tmpBytes != null && tmpBytes.Length >= 4) ? Utils.BytesToUInt(tmpBytes) : 0;
                 }
             }
             internal void DecodeBlock(string _pktName, string _blockName, ref StringBuilder _result)

@@ -227,7 +227,7 @@ namespace LibreMetaverse.Packets
 				}
 				if (_map.TryGetValue("EstateID", out var tmp_EstateID)) {
 					byte[] bytes_EstateID = tmp_EstateID.AsBinary();
-					this.EstateID = (bytes_EstateID != null && bytes_EstateID.Length >= 4) ? (uint)Utils.BytesToUInt(bytes_EstateID) : 0;
+					this.EstateID = (bytes_EstateID != null && bytes_EstateID.Length >= 4) ? Utils.BytesToUInt(bytes_EstateID) : 0;
 				}
 				if (_map.TryGetValue("SimAccess", out var tmp_SimAccess)) {
 					this.SimAccess = (byte)tmp_SimAccess.AsInteger();
