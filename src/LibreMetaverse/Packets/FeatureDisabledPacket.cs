@@ -255,8 +255,7 @@ namespace LibreMetaverse.Packets
             {
                 if( _map.TryGetValue("ErrorMessage", out OSD _ErrorMessage) )
                 {
-var _tmpDataBytes = _ErrorMessage;
-ErrorMessage = _tmpDataBytes.Type == OSDType.String ? LibreMetaverse.Utils.StringToBytes(_tmpDataBytes.AsString()) : (_tmpDataBytes.AsBinary() ?? Array.Empty<byte>());
+ErrorMessage = _ErrorMessage.Type == OSDType.String ? LibreMetaverse.Utils.StringToBytes(_ErrorMessage.AsString()) : (_ErrorMessage.AsBinary() ?? Array.Empty<byte>());
 }
                 if( _map.TryGetValue("AgentID", out OSD _AgentID) )
                     AgentID = _AgentID.AsUUID();

@@ -236,11 +236,10 @@ namespace LibreMetaverse.Packets
 
             public OSDMap ToOSD()
             {
-                var dict = new OSDMap {
+                return new OSDMap {
                     ["ID"] = OSD.FromUUID(ID),
                     ["Packet"] = OSD.FromInteger(Packet)
                 };
-                return dict;
             }
 
             public void FromOSD(OSDMap _map)
@@ -316,10 +315,9 @@ namespace LibreMetaverse.Packets
 
             public OSDMap ToOSD()
             {
-                var dict = new OSDMap {
+                return new OSDMap {
                     ["Data"] = Data != null ? OSD.FromBinary(Data) : OSD.FromBinary(Array.Empty<byte>())
                 };
-                return dict;
             }
 
             public void FromOSD(OSDMap _map)

@@ -229,10 +229,9 @@ namespace LibreMetaverse.Packets
 
             public OSDMap ToOSD()
             {
-                var dict = new OSDMap {
+                return new OSDMap {
                     ["Type"] = OSD.FromInteger(Type)
                 };
-                return dict;
             }
 
             public void FromOSD(OSDMap _map)
@@ -301,10 +300,9 @@ namespace LibreMetaverse.Packets
 
             public OSDMap ToOSD()
             {
-                var dict = new OSDMap {
+                return new OSDMap {
                     ["Data"] = Data != null ? OSD.FromBinary(Data) : OSD.FromBinary(Array.Empty<byte>())
                 };
-                return dict;
             }
 
             public void FromOSD(OSDMap _map)

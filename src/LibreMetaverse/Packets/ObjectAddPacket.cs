@@ -254,13 +254,12 @@ namespace LibreMetaverse.Packets
 
             public OSDMap ToOSD()
             {
-                OSDMap body = new OSDMap
+                return new OSDMap
                 {
                     ["AgentID"] = OSD.FromUUID(AgentID),
                     ["SessionID"] = OSD.FromUUID(SessionID),
                     ["GroupID"] = OSD.FromUUID(GroupID)
                 };
-                return body;
             }
 
             public void FromOSD(OSDMap _map)
@@ -465,7 +464,7 @@ namespace LibreMetaverse.Packets
 
             public OSDMap ToOSD()
             {
-                OSDMap body = new OSDMap
+                return new OSDMap
                 {
                     ["PCode"] = OSD.FromInteger(PCode),
                     ["Material"] = OSD.FromInteger(Material),
@@ -503,7 +502,6 @@ namespace LibreMetaverse.Packets
                     }),
                     ["State"] = OSD.FromInteger(State)
                 };
-                return body;
             }
 
             public void FromOSD(OSDMap _map)

@@ -222,15 +222,15 @@ namespace LibreMetaverse.Packets
                 OSD osd;
                 if (_map.TryGetValue("ParcelID", out osd)) { ParcelID = osd.AsUUID(); }
                 if (_map.TryGetValue("OwnerID", out osd)) { OwnerID = osd.AsUUID(); }
-                if (_map.TryGetValue("Name", out osd)) { var __b = (osd.Type == OSDType.String) ? Utils.StringToBytes(osd.AsString()) : (osd.AsBinary() ?? Array.Empty<byte>()); Name = __b; }
-                if (_map.TryGetValue("Desc", out osd)) { var __b = (osd.Type == OSDType.String) ? Utils.StringToBytes(osd.AsString()) : (osd.AsBinary() ?? Array.Empty<byte>()); Desc = __b; }
+                if (_map.TryGetValue("Name", out osd)) { Name = (osd.Type == OSDType.String) ? Utils.StringToBytes(osd.AsString()) : (osd.AsBinary() ?? Array.Empty<byte>()); }
+                if (_map.TryGetValue("Desc", out osd)) { Desc = (osd.Type == OSDType.String) ? Utils.StringToBytes(osd.AsString()) : (osd.AsBinary() ?? Array.Empty<byte>()); }
                 if (_map.TryGetValue("ActualArea", out osd)) { ActualArea = osd.AsInteger(); }
                 if (_map.TryGetValue("BillableArea", out osd)) { BillableArea = osd.AsInteger(); }
                 if (_map.TryGetValue("Flags", out osd)) { Flags = (byte)osd.AsInteger(); }
                 if (_map.TryGetValue("GlobalX", out osd)) { GlobalX = (float)osd.AsReal(); }
                 if (_map.TryGetValue("GlobalY", out osd)) { GlobalY = (float)osd.AsReal(); }
                 if (_map.TryGetValue("GlobalZ", out osd)) { GlobalZ = (float)osd.AsReal(); }
-                if (_map.TryGetValue("SimName", out osd)) { var __b = (osd.Type == OSDType.String) ? Utils.StringToBytes(osd.AsString()) : (osd.AsBinary() ?? Array.Empty<byte>()); SimName = __b; }
+                if (_map.TryGetValue("SimName", out osd)) { SimName = (osd.Type == OSDType.String) ? Utils.StringToBytes(osd.AsString()) : (osd.AsBinary() ?? Array.Empty<byte>()); }
                 if (_map.TryGetValue("SnapshotID", out osd)) { SnapshotID = osd.AsUUID(); }
                 if (_map.TryGetValue("Dwell", out osd)) { Dwell = (float)osd.AsReal(); }
                 if (_map.TryGetValue("SalePrice", out osd)) { SalePrice = osd.AsInteger(); }

@@ -87,10 +87,8 @@ namespace LibreMetaverse.Packets
 
         public override byte[][] ToBytesMultiple()
         {
-            int packetCount = 0;
-            var packet1 = ToBytes();
-            var packets = new byte[1 + packetCount][];
-            packets[0] = packet1;
+            var packets = new byte[1][];
+            packets[0] = ToBytes();
             return packets;
         }
 
@@ -215,10 +213,9 @@ namespace LibreMetaverse.Packets
 
             public OSDMap ToOSD()
             {
-                var _map = new OSDMap {
+                return new OSDMap {
                     ["AgentID"] = OSD.FromUUID(AgentID)
                 };
-                return _map;
             }
 
             public void FromOSD(OSDMap _map)
@@ -350,7 +347,7 @@ namespace LibreMetaverse.Packets
 
             public OSDMap ToOSD()
             {
-                var _map = new OSDMap {
+                return new OSDMap {
                     ["PickID"] = OSD.FromUUID(PickID),
                     ["CreatorID"] = OSD.FromUUID(CreatorID),
                     ["TopPick"] = OSD.FromBoolean(TopPick),
@@ -365,7 +362,6 @@ namespace LibreMetaverse.Packets
                     ["SortOrder"] = OSD.FromInteger(SortOrder),
                     ["Enabled"] = OSD.FromBoolean(Enabled)
                 };
-                return _map;
             }
 
             public void FromOSD(OSDMap _map)
@@ -389,11 +385,11 @@ namespace LibreMetaverse.Packets
                 }
                 if (_map.TryGetValue("Name", out tmp))
                 {
-                    Name = tmp.Type != OSDType.String ? tmp.AsBinary() ?? System.Array.Empty<byte>() : Utils.StringToBytes(tmp.AsString()); ;
+                    Name = tmp.Type != OSDType.String ? tmp.AsBinary() ?? System.Array.Empty<byte>() : Utils.StringToBytes(tmp.AsString());
                 }
                 if (_map.TryGetValue("Desc", out tmp))
                 {
-                    Desc = tmp.Type != OSDType.String ? tmp.AsBinary() ?? System.Array.Empty<byte>() : Utils.StringToBytes(tmp.AsString()); ;
+                    Desc = tmp.Type != OSDType.String ? tmp.AsBinary() ?? System.Array.Empty<byte>() : Utils.StringToBytes(tmp.AsString());
                 }
                 if (_map.TryGetValue("SnapshotID", out tmp))
                 {
@@ -401,15 +397,15 @@ namespace LibreMetaverse.Packets
                 }
                 if (_map.TryGetValue("User", out tmp))
                 {
-                    User = tmp.Type != OSDType.String ? tmp.AsBinary() ?? System.Array.Empty<byte>() : Utils.StringToBytes(tmp.AsString()); ;
+                    User = tmp.Type != OSDType.String ? tmp.AsBinary() ?? System.Array.Empty<byte>() : Utils.StringToBytes(tmp.AsString());
                 }
                 if (_map.TryGetValue("OriginalName", out tmp))
                 {
-                    OriginalName = tmp.Type != OSDType.String ? tmp.AsBinary() ?? System.Array.Empty<byte>() : Utils.StringToBytes(tmp.AsString()); ;
+                    OriginalName = tmp.Type != OSDType.String ? tmp.AsBinary() ?? System.Array.Empty<byte>() : Utils.StringToBytes(tmp.AsString());
                 }
                 if (_map.TryGetValue("SimName", out tmp))
                 {
-                    SimName = tmp.Type != OSDType.String ? tmp.AsBinary() ?? System.Array.Empty<byte>() : Utils.StringToBytes(tmp.AsString()); ;
+                    SimName = tmp.Type != OSDType.String ? tmp.AsBinary() ?? System.Array.Empty<byte>() : Utils.StringToBytes(tmp.AsString());
                 }
                 if (_map.TryGetValue("PosGlobal", out tmp))
                 {

@@ -209,13 +209,12 @@ namespace LibreMetaverse.Packets
             }
             public OSDMap ToOSD()
             {
-                OSDMap map = new OSDMap
+                return new OSDMap
                 {
                     ["AgentID"] = OSD.FromUUID(AgentID),
                     ["SessionID"] = OSD.FromUUID(SessionID),
                     ["GroupID"] = OSD.FromUUID(GroupID)
                 };
-                return map;
             }
             public void FromOSD(OSDMap _map)
             {
@@ -309,7 +308,7 @@ namespace LibreMetaverse.Packets
             }
             public OSDMap ToOSD()
             {
-                OSDMap map = new OSDMap
+                return new OSDMap
                 {
                     ["FromTaskID"] = OSD.FromUUID(FromTaskID),
                     ["BypassRaycast"] = OSD.FromInteger(BypassRaycast),
@@ -324,7 +323,6 @@ namespace LibreMetaverse.Packets
                     ["EveryoneMask"] = OSD.FromBinary(Utils.UIntToBytes(EveryoneMask)),
                     ["NextOwnerMask"] = OSD.FromBinary(Utils.UIntToBytes(NextOwnerMask))
                 };
-                return map;
             }
             public void FromOSD(OSDMap _map)
             {
@@ -579,7 +577,7 @@ namespace LibreMetaverse.Packets
             }
             public OSDMap ToOSD()
             {
-                OSDMap map = new OSDMap
+                return new OSDMap
                 {
                     ["ItemID"] = OSD.FromUUID(ItemID),
                     ["FolderID"] = OSD.FromUUID(FolderID),
@@ -603,7 +601,6 @@ namespace LibreMetaverse.Packets
                     ["CreationDate"] = OSD.FromInteger(CreationDate),
                     ["CRC"] = OSD.FromBinary(Utils.UIntToBytes(CRC))
                 };
-                return map;
             }
             public void FromOSD(OSDMap _map)
             {
@@ -651,17 +648,15 @@ namespace LibreMetaverse.Packets
                 if (_map.TryGetValue("SalePrice", out tmp)) { SalePrice = tmp.AsInteger(); }
                 if (_map.TryGetValue("Name", out tmp))
                 {
-                    var _b1 = tmp.Type != OSDType.String
+                    Name = tmp.Type != OSDType.String
                         ? tmp.AsBinary() ?? Array.Empty<byte>()
                         : Utils.StringToBytes(tmp.AsString());
-                    Name = _b1;
                 }
                 if (_map.TryGetValue("Description", out tmp))
                 {
-                    var _b1 = tmp.Type != OSDType.String
+                    Description = tmp.Type != OSDType.String
                         ? tmp.AsBinary() ?? Array.Empty<byte>()
                         : Utils.StringToBytes(tmp.AsString());
-                    Description = _b1;
                 }
                 if (_map.TryGetValue("CreationDate", out tmp)) { CreationDate = tmp.AsInteger(); }
                 if (_map.TryGetValue("CRC", out tmp))

@@ -419,9 +419,9 @@ namespace LibreMetaverse.Packets
                 if (_map.TryGetValue("SaleType", out tmp)) { this.SaleType = (byte)tmp.AsInteger(); }
                 if (_map.TryGetValue("SalePrice", out tmp)) { SalePrice = tmp.AsInteger(); }
                 if (_map.TryGetValue("Name", out tmp))
-                { var b = tmp; Name = (b.Type != OSDType.String) ? (b.AsBinary() ?? Array.Empty<byte>()) : Utils.StringToBytes(b.AsString()); }
+                { Name = (tmp.Type != OSDType.String) ? (tmp.AsBinary() ?? Array.Empty<byte>()) : Utils.StringToBytes(tmp.AsString()); }
                 if (_map.TryGetValue("Description", out tmp))
-                { var b = tmp; Description = (b.Type != OSDType.String) ? (b.AsBinary() ?? Array.Empty<byte>()) : Utils.StringToBytes(b.AsString()); }
+                { Description = (tmp.Type != OSDType.String) ? (tmp.AsBinary() ?? Array.Empty<byte>()) : Utils.StringToBytes(tmp.AsString()); }
                 if (_map.TryGetValue("CreationDate", out tmp)) { CreationDate = tmp.AsInteger(); }
                 if (_map.TryGetValue("CRC", out tmp)) { byte[] b = tmp.AsBinary(); CRC = (b != null && b.Length >= 4) ? Utils.BytesToUInt(b) : 0; }
             }

@@ -54,8 +54,7 @@ namespace LibreMetaverse.Packets
             // Inline zero-decode when sender indicated Zerocoded.
             if (this.Header.Zerocoded && zeroBuffer != null)
             {
-                int postZeroEnd = Helpers.ZeroDecode(bytes, packetEnd + 1, zeroBuffer) - 1;
-                packetEnd = postZeroEnd;
+                packetEnd = Helpers.ZeroDecode(bytes, packetEnd + 1, zeroBuffer) - 1;
 
                 bytes = zeroBuffer;
             }

@@ -107,7 +107,6 @@ namespace LibreMetaverse.Packets
             byte[] bytes = new byte[HeaderLen]; Header.ToBytes(bytes, ref i); HeaderLen++;
 
             int fixedDataCur = 0;
-            int fixedDataTo;
             do
             {
                 int variableLength = 0;
@@ -127,8 +126,6 @@ namespace LibreMetaverse.Packets
                     FixedCount++;
                     i++;
                 }
-                fixedDataTo = fixedDataCur + FixedCount;
-
                 byte[] data = new byte[HeaderLen + variableLength + acksLen];
                 int length = bytes.Length;
                 Buffer.BlockCopy(bytes, 0, data, 0, length);

@@ -81,8 +81,7 @@ namespace LibreMetaverse.Packets
             {
                 if (_map.TryGetValue("TargetIP", out var _tmp))
                 {
-                    OSD _o = (OSD)_tmp;
-                    TargetIP = _o.Type == OSDType.String ? Utils.StringToBytes(_o.AsString()) : (_o.AsBinary() ?? Array.Empty<byte>());
+                    TargetIP = _tmp.Type == OSDType.String ? Utils.StringToBytes(_tmp.AsString()) : (_tmp.AsBinary() ?? Array.Empty<byte>());
                 }
                 if (_map.TryGetValue("TargetPort", out _tmp))
                 {

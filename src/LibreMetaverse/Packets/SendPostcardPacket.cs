@@ -365,27 +365,27 @@ namespace LibreMetaverse.Packets
                 OSD __agentdatablock_to_raw;
                 if (_map.TryGetValue("To", out __agentdatablock_to_raw))
                 {
-                    { var __tmp_osd = __agentdatablock_to_raw; To = __tmp_osd.Type == OSDType.String ? Utils.StringToBytes(__tmp_osd.AsString()) : (__tmp_osd.AsBinary() ?? Array.Empty<byte>()); }
+                    To = __agentdatablock_to_raw.Type == OSDType.String ? Utils.StringToBytes(__agentdatablock_to_raw.AsString()) : (__agentdatablock_to_raw.AsBinary() ?? Array.Empty<byte>());
                 }
                 OSD __agentdatablock_from_raw;
                 if (_map.TryGetValue("From", out __agentdatablock_from_raw))
                 {
-                    { var __tmp_osd = __agentdatablock_from_raw; From = __tmp_osd.Type == OSDType.String ? Utils.StringToBytes(__tmp_osd.AsString()) : (__tmp_osd.AsBinary() ?? Array.Empty<byte>()); }
+                    From = __agentdatablock_from_raw.Type == OSDType.String ? Utils.StringToBytes(__agentdatablock_from_raw.AsString()) : (__agentdatablock_from_raw.AsBinary() ?? Array.Empty<byte>());
                 }
                 OSD __agentdatablock_name_raw;
                 if (_map.TryGetValue("Name", out __agentdatablock_name_raw))
                 {
-                    { var __tmp_osd = __agentdatablock_name_raw; Name = __tmp_osd.Type == OSDType.String ? Utils.StringToBytes(__tmp_osd.AsString()) : (__tmp_osd.AsBinary() ?? Array.Empty<byte>()); }
+                    Name = __agentdatablock_name_raw.Type == OSDType.String ? Utils.StringToBytes(__agentdatablock_name_raw.AsString()) : (__agentdatablock_name_raw.AsBinary() ?? Array.Empty<byte>());
                 }
                 OSD __agentdatablock_subject_raw;
                 if (_map.TryGetValue("Subject", out __agentdatablock_subject_raw))
                 {
-                    { var __tmp_osd = __agentdatablock_subject_raw; Subject = __tmp_osd.Type == OSDType.String ? Utils.StringToBytes(__tmp_osd.AsString()) : (__tmp_osd.AsBinary() ?? Array.Empty<byte>()); }
+                    Subject = __agentdatablock_subject_raw.Type == OSDType.String ? Utils.StringToBytes(__agentdatablock_subject_raw.AsString()) : (__agentdatablock_subject_raw.AsBinary() ?? Array.Empty<byte>());
                 }
                 OSD __agentdatablock_msg_raw;
                 if (_map.TryGetValue("Msg", out __agentdatablock_msg_raw))
                 {
-                    { var __tmp_osd = __agentdatablock_msg_raw; Msg = __tmp_osd.Type == OSDType.String ? Utils.StringToBytes(__tmp_osd.AsString()) : (__tmp_osd.AsBinary() ?? Array.Empty<byte>()); }
+                    Msg = __agentdatablock_msg_raw.Type == OSDType.String ? Utils.StringToBytes(__agentdatablock_msg_raw.AsString()) : (__agentdatablock_msg_raw.AsBinary() ?? Array.Empty<byte>());
                 }
                 OSD __agentdatablock_allowpublish_raw;
                 if (_map.TryGetValue("AllowPublish", out __agentdatablock_allowpublish_raw))

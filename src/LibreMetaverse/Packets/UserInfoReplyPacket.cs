@@ -125,10 +125,10 @@ namespace LibreMetaverse.Packets
             var body = new OSDMap();
 		    var agentDataPacked = new OSDArray(1); // regular block
 		    agentDataPacked.Add(AgentData == null ? new OSDMap() : AgentData.ToOSD());
-		    body["AgentData"] = agentDataPacked;;
+		    body["AgentData"] = agentDataPacked;
 		    var userDataPacked = new OSDArray(1); // regular block
 		    userDataPacked.Add(UserData == null ? new OSDMap() : UserData.ToOSD());
-		    body["UserData"] = userDataPacked;;
+		    body["UserData"] = userDataPacked;
             return body;
         }
 

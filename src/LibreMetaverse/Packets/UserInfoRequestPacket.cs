@@ -114,7 +114,7 @@ namespace LibreMetaverse.Packets
             var body = new OSDMap();
 		    var agentDataPacked = new OSDArray(1); // regular block
 		    agentDataPacked.Add(AgentData == null ? new OSDMap() : AgentData.ToOSD());
-		    body["AgentData"] = agentDataPacked;;
+		    body["AgentData"] = agentDataPacked;
             return body;
         }
 
