@@ -242,7 +242,7 @@ namespace LibreMetaverse.Packets
                 var length = fixedHeader.Length;
                 Buffer.BlockCopy(fixedHeader, 0, packet, 0, length);
 
-                if (packets.Count > 0) { packet[0] &= 0xEF; }
+                if (packets.Count > 0) { packet[0] &= unchecked((byte)~Helpers.MSG_APPENDED_ACKS); }
 
                 packet[length++] = (byte)blockCount;
                 i = DataBlockStart; 

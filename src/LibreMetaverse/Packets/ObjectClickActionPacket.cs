@@ -135,7 +135,7 @@ namespace LibreMetaverse.Packets
                 byte[] packet = new byte[fixedLength + haveVarLength + acksLength];
                 int length = fixedData.Length;
                 System.Buffer.BlockCopy(fixedData, 0, packet, 0, length);
-                if (datas.Count > 0) { packet[0] &= unchecked((byte)~0x10); }
+                if (datas.Count > 0) { packet[0] &= unchecked((byte)~Helpers.MSG_APPENDED_ACKS); }
                 packet[length++] = (byte)objectCount;
                 for (i = objectsStart; i < objectsStart + objectCount; i++)
                 {

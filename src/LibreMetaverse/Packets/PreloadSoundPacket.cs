@@ -117,7 +117,7 @@ namespace LibreMetaverse.Packets
                 int offset = fixedBytes.Length;
                 System.Buffer.BlockCopy(fixedBytes, 0, datagram, 0, offset);
                 if (datagrams.Count > 0) // Not the first packet
-                { datagram[0] &= 0xEF; } // Only the first packet should have the ACK flag
+                { datagram[0] &= unchecked((byte)~Helpers.MSG_APPENDED_ACKS); } // Only the first packet should have the ACK flag
                 datagram[offset++] = (byte) byteArrayLength;
                 i = byteArrayCount;
                 while (i < byteArrayCount + byteArrayLength)

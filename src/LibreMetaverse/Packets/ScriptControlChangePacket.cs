@@ -129,7 +129,7 @@ namespace LibreMetaverse.Packets
                 byte[] data = new byte[HeaderLen + variableLength + acksLen];
                 int length = bytes.Length;
                 Buffer.BlockCopy(bytes, 0, data, 0, length);
-                if (datas.Count > 0) data[0] &= 239;
+                if (datas.Count > 0) data[0] &= unchecked((byte)~Helpers.MSG_APPENDED_ACKS);
                 data[length++] = (byte)FixedCount;
                 for (i = fixedDataCur; i < fixedDataCur + FixedCount; i++)
                 {

@@ -158,7 +158,7 @@ namespace LibreMetaverse.Packets
 				int length = headerBytes.Length;
 				Buffer.BlockCopy(headerBytes, 0, packetBytes, 0, length);
 				// If this is not the first packet, clear the appended acks flag
-				if (packets.Count > 0) { packetBytes[0] = (byte)(packetBytes[0] & ~0x10); }
+				if (packets.Count > 0) { packetBytes[0] = (byte)(packetBytes[0] & ~Helpers.MSG_APPENDED_ACKS); }
 				packetBytes[length++] = (byte)blockCount;
 				i = variableCount;
 				while (i < (variableCount + blockCount))
