@@ -76,8 +76,8 @@ namespace LibreMetaverse.Packets
 
             internal void DecodeBlock(string _pktName, string _blockName, ref StringBuilder _result)
             {
-                if (!PacketDecoder.TrySpecialDecode($"{_pktName}.{_blockName}.EndPointID", EndPointID, out string special_psci)) { _result.AppendFormat("{0,30}: {1,-40} [{2}]\n", "EndPointID", EndPointID, "UUID"); } else { _result.AppendLine(special_psci); }
-                if (!PacketDecoder.TrySpecialDecode($"{_pktName}.{_blockName}.Digest", Digest, out string special_4dui)) { _result.AppendFormat("{0,30}: {1,-40} [{2}]\n", "Digest", Utils.BytesToString(Digest ?? Array.Empty<byte>()), "String"); } else { _result.AppendLine(special_4dui); }
+                if (!PacketDecoder.TrySpecialDecode($"{_pktName}.{_blockName}.EndPointID", EndPointID, out string specialEndPointID)) { _result.AppendFormat("{0,30}: {1,-40} [{2}]\n", "EndPointID", EndPointID, "UUID"); } else { _result.AppendLine(specialEndPointID); }
+                if (!PacketDecoder.TrySpecialDecode($"{_pktName}.{_blockName}.Digest", Digest, out string specialDigest)) { _result.AppendFormat("{0,30}: {1,-40} [{2}]\n", "Digest", Utils.BytesToString(Digest ?? Array.Empty<byte>()), "String"); } else { _result.AppendLine(specialDigest); }
             }
         }
 

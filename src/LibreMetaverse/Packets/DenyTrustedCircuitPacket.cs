@@ -58,7 +58,7 @@ namespace LibreMetaverse.Packets
 
             internal void DecodeBlock(string _pktName, string _blockName, ref StringBuilder _result)
             {
-                if (!PacketDecoder.TrySpecialDecode($"{_pktName}.{_blockName}.EndPointID", EndPointID, out string special_frn2)) { _result.AppendFormat("{0,30}: {1,-40} [{2}]\n", "EndPointID", EndPointID, "UUID"); } else { _result.AppendLine(special_frn2); }
+                if (!PacketDecoder.TrySpecialDecode($"{_pktName}.{_blockName}.EndPointID", EndPointID, out string specialEndPointID)) { _result.AppendFormat("{0,30}: {1,-40} [{2}]\n", "EndPointID", EndPointID, "UUID"); } else { _result.AppendLine(specialEndPointID); }
             }
         }
 

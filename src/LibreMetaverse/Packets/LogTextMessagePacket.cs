@@ -113,12 +113,12 @@ namespace LibreMetaverse.Packets
 
             internal void DecodeBlock(string _pktName, string _blockName, ref StringBuilder _result)
             {
-                if (!PacketDecoder.TrySpecialDecode($"{_pktName}.{_blockName}.FromAgentId", FromAgentId, out string special_5maf)) { _result.AppendFormat("{0,30}: {1,-40} [{2}]\n", "FromAgentId", FromAgentId, "UUID"); } else { _result.AppendLine(special_5maf); }
-                if (!PacketDecoder.TrySpecialDecode($"{_pktName}.{_blockName}.ToAgentId", ToAgentId, out string special_lqr9)) { _result.AppendFormat("{0,30}: {1,-40} [{2}]\n", "ToAgentId", ToAgentId, "UUID"); } else { _result.AppendLine(special_lqr9); }
-                if (!PacketDecoder.TrySpecialDecode($"{_pktName}.{_blockName}.GlobalX", GlobalX, out string special_dp18)) { _result.AppendFormat("{0,30}: {1,-40} [{2}]\n", "GlobalX", GlobalX, "double"); } else { _result.AppendLine(special_dp18); }
-                if (!PacketDecoder.TrySpecialDecode($"{_pktName}.{_blockName}.GlobalY", GlobalY, out string special_snkt)) { _result.AppendFormat("{0,30}: {1,-40} [{2}]\n", "GlobalY", GlobalY, "double"); } else { _result.AppendLine(special_snkt); }
-                if (!PacketDecoder.TrySpecialDecode($"{_pktName}.{_blockName}.Time", Time, out string special_lq8t)) { _result.AppendFormat("{0,30}: {1,-40} [{2}]\n", "Time", Time, "uint"); } else { _result.AppendLine(special_lq8t); }
-                if (!PacketDecoder.TrySpecialDecode($"{_pktName}.{_blockName}.Message", Message, out string special_0zy9)) { _result.AppendFormat("{0,30}: {1,-40} [{2}]\n", "Message", Utils.BytesToString(Message ?? Array.Empty<byte>()), "String"); } else { _result.AppendLine(special_0zy9); }
+                if (!PacketDecoder.TrySpecialDecode($"{_pktName}.{_blockName}.FromAgentId", FromAgentId, out string specialFromAgentId)) { _result.AppendFormat("{0,30}: {1,-40} [{2}]\n", "FromAgentId", FromAgentId, "UUID"); } else { _result.AppendLine(specialFromAgentId); }
+                if (!PacketDecoder.TrySpecialDecode($"{_pktName}.{_blockName}.ToAgentId", ToAgentId, out string specialToAgentId)) { _result.AppendFormat("{0,30}: {1,-40} [{2}]\n", "ToAgentId", ToAgentId, "UUID"); } else { _result.AppendLine(specialToAgentId); }
+                if (!PacketDecoder.TrySpecialDecode($"{_pktName}.{_blockName}.GlobalX", GlobalX, out string specialGlobalX)) { _result.AppendFormat("{0,30}: {1,-40} [{2}]\n", "GlobalX", GlobalX, "double"); } else { _result.AppendLine(specialGlobalX); }
+                if (!PacketDecoder.TrySpecialDecode($"{_pktName}.{_blockName}.GlobalY", GlobalY, out string specialGlobalY)) { _result.AppendFormat("{0,30}: {1,-40} [{2}]\n", "GlobalY", GlobalY, "double"); } else { _result.AppendLine(specialGlobalY); }
+                if (!PacketDecoder.TrySpecialDecode($"{_pktName}.{_blockName}.Time", Time, out string specialTime)) { _result.AppendFormat("{0,30}: {1,-40} [{2}]\n", "Time", Time, "uint"); } else { _result.AppendLine(specialTime); }
+                if (!PacketDecoder.TrySpecialDecode($"{_pktName}.{_blockName}.Message", Message, out string specialMessage)) { _result.AppendFormat("{0,30}: {1,-40} [{2}]\n", "Message", Utils.BytesToString(Message ?? Array.Empty<byte>()), "String"); } else { _result.AppendLine(specialMessage); }
             }
         }
 
