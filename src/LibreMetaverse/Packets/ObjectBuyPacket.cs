@@ -437,9 +437,9 @@ namespace LibreMetaverse.Packets
             _result.AppendFormat("{0,30} []\n", "-- ObjectData --");
             if (ObjectData != null)
             {
-                foreach (var _t7 in ObjectData)
+                foreach (var block in ObjectData)
                 {
-                    _t7.DecodeBlock(_pktName, "ObjectData", ref _result);
+                    block.DecodeBlock(_pktName, "ObjectData", ref _result);
                     _result.AppendFormat("{0,32}\n", "***");
                 }
             }
