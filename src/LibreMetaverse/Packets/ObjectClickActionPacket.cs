@@ -120,10 +120,10 @@ namespace LibreMetaverse.Packets
             byte[] fixedData = new byte[fixedLength];
             this.Header.ToBytes(fixedData, ref i); AgentData.ToBytes(fixedData, ref i);
             fixedLength++;
-            int var = 0;
+            int objectsSent = 0;
             do
             {
-                int haveVarLength = 0, objectCount = 0, objectsStart = var;
+                int haveVarLength = 0, objectCount = 0, objectsStart = objectsSent;
                 // Count the blocks that fit in this packet
                 for (i = objectsStart; (fixedLength + haveVarLength + acksLength) < MTU && i < ObjectData.Length; i++)
                 {
@@ -141,10 +141,10 @@ namespace LibreMetaverse.Packets
                 {
                     ObjectData[i].ToBytes(packet, ref length);
                 }
-                var += objectCount;
+                objectsSent += objectCount;
                 if (acksLength > 0) { System.Buffer.BlockCopy(acksData, 0, packet, length, acksLength); acksLength = 0; }
                 datas.Add(packet);
-            } while (var < ObjectData.Length);
+            } while (objectsSent < ObjectData.Length);
             return datas.ToArray();
         }
         public override bool UsesBufferPooling => false;
