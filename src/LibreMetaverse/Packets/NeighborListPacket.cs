@@ -180,7 +180,7 @@ namespace LibreMetaverse.Packets
 
         public NeighborBlockBlock[] NeighborBlock;
 
-        public override int Length { get { int _specialLength = 7;if (NeighborBlock != null) { for (int i = 0; i < NeighborBlock.Length; i++) { if (NeighborBlock[i] != null) { _specialLength += NeighborBlock[i].Length; } } } return _specialLength; } }
+        public override int Length { get { int length = 7;if (NeighborBlock != null) { for (int i = 0; i < NeighborBlock.Length; i++) { if (NeighborBlock[i] != null) { length += NeighborBlock[i].Length; } } } return length; } }
 
         public NeighborListPacket()
         {

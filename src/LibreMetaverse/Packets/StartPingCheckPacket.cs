@@ -94,7 +94,7 @@ namespace LibreMetaverse.Packets
 
         public PingIDBlock PingID;
 
-        public override int Length { get { int _specialLength = 7;if (PingID != null) { _specialLength += PingID.Length; } return _specialLength; } }
+        public override int Length { get { int length = 7;if (PingID != null) { length += PingID.Length; } return length; } }
 
         public StartPingCheckPacket()
         {
