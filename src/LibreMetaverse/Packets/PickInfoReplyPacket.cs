@@ -177,11 +177,11 @@ namespace LibreMetaverse.Packets
 
         internal override void DecodePayload(ref StringBuilder _result)
         {
-            string blockPrefix = Type.ToString();
+            string pktName = Type.ToString();
             _result.AppendFormat("{0,30}\n", "-- AgentData --");
-            if (AgentData != null) { AgentData.DecodeBlock(blockPrefix, "AgentData", ref _result); }
+            if (AgentData != null) { AgentData.DecodeBlock(pktName, "AgentData", ref _result); }
             _result.AppendFormat("{0,30}\n", "-- Data --");
-            if (Data != null) { Data.DecodeBlock(blockPrefix, "Data", ref _result); }
+            if (Data != null) { Data.DecodeBlock(pktName, "Data", ref _result); }
         }
 
         #region Block Dividers

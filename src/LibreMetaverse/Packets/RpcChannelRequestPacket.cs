@@ -132,9 +132,9 @@ namespace LibreMetaverse.Packets
 
         internal override void DecodePayload(ref System.Text.StringBuilder _result)
         {
-            string blockName = Type.ToString();
+            string pktName = Type.ToString();
             _result.AppendFormat("{0,30}\n", "-- DataBlock --");
-            if (DataBlock != null) { DataBlock.DecodeBlock(blockName, "DataBlock", ref _result); }
+            if (DataBlock != null) { DataBlock.DecodeBlock(pktName, "DataBlock", ref _result); }
         }
 
         public sealed class DataBlockBlock : PacketBlock

@@ -132,9 +132,9 @@ namespace LibreMetaverse.Packets
 
         internal override void DecodePayload(ref System.Text.StringBuilder _result)
         {
-            string blockName = Type.ToString();
+            string pktName = Type.ToString();
             _result.AppendFormat("{0,30}\n", "-- AgentData --");
-            if (AgentData != null) { AgentData.DecodeBlock(blockName, "AgentData", ref _result); }
+            if (AgentData != null) { AgentData.DecodeBlock(pktName, "AgentData", ref _result); }
         }
 
         public sealed class AgentDataBlock : PacketBlock
