@@ -182,23 +182,23 @@ namespace LibreMetaverse.Packets
         public override byte[] ToBytes()
         {
             int length = 10;
-            byte[] fixedHeader;
+            byte[] bytes;
             int i;
 
             if (DataBlock != null) { length++; for (int j = 0; j < DataBlock.Length; j++) { if (DataBlock[j] != null) { length += DataBlock[j].Length; } } } else { length++; }
             if (Header.AckList != null && Header.AckList.Length > 0) { length += (Header.AckList.Length * 4) + 1; }
 
-            fixedHeader = new byte[length];
+            bytes = new byte[length];
             i = 0;
-            Header.ToBytes(fixedHeader, ref i);
+            Header.ToBytes(bytes, ref i);
             if (DataBlock != null)
             {
-                fixedHeader[i++] = (byte)DataBlock.Length;
-                for (int j = 0; j < DataBlock.Length; j++) { if (DataBlock[j] != null) { DataBlock[j].ToBytes(fixedHeader, ref i); } }
+                bytes[i++] = (byte)DataBlock.Length;
+                for (int j = 0; j < DataBlock.Length; j++) { if (DataBlock[j] != null) { DataBlock[j].ToBytes(bytes, ref i); } }
             }
-            else { fixedHeader[i++] = 0; }
-            if (Header.AckList != null && Header.AckList.Length > 0) { Header.AcksToBytes(fixedHeader, ref i); }
-            return fixedHeader;
+            else { bytes[i++] = 0; }
+            if (Header.AckList != null && Header.AckList.Length > 0) { Header.AcksToBytes(bytes, ref i); }
+            return bytes;
         }
 
         public override byte[][] ToBytesMultiple()
