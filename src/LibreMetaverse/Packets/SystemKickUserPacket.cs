@@ -127,7 +127,7 @@ namespace LibreMetaverse.Packets
 		public override byte[][] ToBytesMultiple() {
 			List<byte[]> packets = new List<byte[]>();
 			int i = 0;
-			int packetCount = 10;
+			int fixedLength = 10;
 			byte[] ackBytes = null;
 			int acksLength = 0;
 			if (Header.AckList != null && Header.AckList.Length > 0)
@@ -136,25 +136,25 @@ namespace LibreMetaverse.Packets
 				ackBytes = new byte[(Header.AckList.Length * 4) + 1];
 				Header.AcksToBytes(ackBytes, ref acksLength);
 			}
-			byte[] headerBytes = new byte[packetCount];
+			byte[] headerBytes = new byte[fixedLength];
 			Header.ToBytes(headerBytes, ref i);
-			packetCount++;
+			fixedLength++;
 			int variableCount = 0; int blockCount = 0;
 			do {
-				int blockHeaderLength = 0;
+				int variableLength = 0;
 				blockCount = 0;
 				i = variableCount;
-				while (packetCount + blockHeaderLength + acksLength < Packet.MTU)  {
+				while (fixedLength + variableLength + acksLength < Packet.MTU)  {
 					if (i >= AgentInfo.Length)
 					{
 						break;
 					}
 					int blockLength = AgentInfo[i].Length;
-					if (packetCount + blockHeaderLength + blockLength + acksLength > Packet.MTU && i != variableCount) { break; } //MTU reached
-					blockHeaderLength += blockLength; blockCount++;
+					if (fixedLength + variableLength + blockLength + acksLength > Packet.MTU && i != variableCount) { break; } //MTU reached
+					variableLength += blockLength; blockCount++;
 					i++;
 				}
-				byte[] packetBytes = new byte[packetCount + blockHeaderLength + acksLength];
+				byte[] packetBytes = new byte[fixedLength + variableLength + acksLength];
 				int length = headerBytes.Length;
 				Buffer.BlockCopy(headerBytes, 0, packetBytes, 0, length);
 				// If this is not the first packet, clear the appended acks flag
