@@ -97,20 +97,20 @@ namespace LibreMetaverse.Packets
             if ((null != Header.AckList) && (Header.AckList.Length > 0)) { Header.AppendedAcks = true; acksBytes = new byte[(Header.AckList.Length * 4) + 1]; Header.AcksToBytes(acksBytes, ref acksLength); }
             byte[] fixedBytes = new byte[fixedLength];
             Header.ToBytes(fixedBytes, ref i);
-            fixedLength++; // Byte array count prepended before the array
-            int byteArrayCount = 0;
+            fixedLength++; // Block count prepended before the blocks
+            int blocksSent = 0;
             do
             {
                 int datagramLength = 0;
-                int byteArrayLength = 0;
-                i = byteArrayCount;
+                int blockCount = 0;
+                i = blocksSent;
                 while (fixedLength + datagramLength + acksLength < MTU && i < DataBlock.Length)
                 {
                     int blockLength = DataBlock[i].Length;
-                    if (fixedLength + datagramLength + blockLength + acksLength > MTU && i != byteArrayCount)
+                    if (fixedLength + datagramLength + blockLength + acksLength > MTU && i != blocksSent)
                     { break; }
                     datagramLength += blockLength;
-                    byteArrayLength++;
+                    blockCount++;
                     i++;
                 }
                 byte[] datagram = new byte[fixedLength + datagramLength + acksLength];
@@ -118,14 +118,14 @@ namespace LibreMetaverse.Packets
                 System.Buffer.BlockCopy(fixedBytes, 0, datagram, 0, offset);
                 if (datagrams.Count > 0) // Not the first packet
                 { datagram[0] &= unchecked((byte)~Helpers.MSG_APPENDED_ACKS); } // Only the first packet should have the ACK flag
-                datagram[offset++] = (byte) byteArrayLength;
-                i = byteArrayCount;
-                while (i < byteArrayCount + byteArrayLength)
+                datagram[offset++] = (byte) blockCount;
+                i = blocksSent;
+                while (i < blocksSent + blockCount)
                 { DataBlock[i].ToBytes(datagram, ref offset); i++; }
-                byteArrayCount += byteArrayLength;
+                blocksSent += blockCount;
                 if (acksLength > 0) { System.Buffer.BlockCopy(acksBytes, 0, datagram, offset, acksLength); acksLength = 0; }
                 datagrams.Add(datagram);
-            } while (byteArrayCount < DataBlock.Length);
+            } while (blocksSent < DataBlock.Length);
             return datagrams.ToArray();
         }
 
