@@ -106,36 +106,36 @@ namespace LibreMetaverse.Packets
             if (Header.AckList != null && Header.AckList.Length > 0) { Header.AppendedAcks = true; acksBytes = new byte[Header.AckList.Length * 4 + 1]; Header.AcksToBytes(acksBytes, ref acksLen); }
             byte[] bytes = new byte[HeaderLen]; Header.ToBytes(bytes, ref i); HeaderLen++;
 
-            int fixedDataCur = 0;
+            int blocksSent = 0;
             do
             {
                 int variableLength = 0;
-                int FixedCount = 0;
-                i = fixedDataCur;
+                int blockCount = 0;
+                i = blocksSent;
                 // Count the number of instances we can fit in this packet
                 while (HeaderLen + variableLength + acksLen < Packet.MTU && i < Data.Length)
                 {
                     // Get the byte count for this Data
                     int DataLength = Data[i].Length;
 
-                    if (HeaderLen + variableLength + DataLength + acksLen > Packet.MTU && i != fixedDataCur)
+                    if (HeaderLen + variableLength + DataLength + acksLen > Packet.MTU && i != blocksSent)
                         break; // If it can't fit, we break out
 
                     // include this field
                     variableLength += DataLength;
-                    FixedCount++;
+                    blockCount++;
                     i++;
                 }
                 byte[] data = new byte[HeaderLen + variableLength + acksLen];
                 int length = bytes.Length;
                 Buffer.BlockCopy(bytes, 0, data, 0, length);
                 if (datas.Count > 0) data[0] &= unchecked((byte)~Helpers.MSG_APPENDED_ACKS);
-                data[length++] = (byte)FixedCount;
-                for (i = fixedDataCur; i < fixedDataCur + FixedCount; i++)
+                data[length++] = (byte)blockCount;
+                for (i = blocksSent; i < blocksSent + blockCount; i++)
                 {
                     Data[i].ToBytes(data, ref length);
                 }
-                fixedDataCur += FixedCount;
+                blocksSent += blockCount;
 
                 if (acksLen > 0)
                 {
@@ -144,7 +144,7 @@ namespace LibreMetaverse.Packets
                 }
                 datas.Add(data);
             }
-            while (fixedDataCur < Data.Length);
+            while (blocksSent < Data.Length);
             return datas.ToArray();
         }
 
