@@ -237,9 +237,9 @@ namespace LibreMetaverse.Packets
                 if (!PacketDecoder.TrySpecialDecode(_pktName + "." + _blockName + ".AgentID", AgentID, out var _dec0))
                 { _result.AppendFormat("{0,30}: {1,-40} [{2}]\n", "AgentID", AgentID, "UUID"); }
                 else { _result.AppendLine(_dec0); }
-                if (!PacketDecoder.TrySpecialDecode(_pktName + "." + _blockName + ".SessionID", SessionID, out var _dec2))
+                if (!PacketDecoder.TrySpecialDecode(_pktName + "." + _blockName + ".SessionID", SessionID, out var _dec1))
                 { _result.AppendFormat("{0,30}: {1,-40} [{2}]\n", "SessionID", SessionID, "UUID"); }
-                else { _result.AppendLine(_dec2); }
+                else { _result.AppendLine(_dec1); }
             }
         }
 
