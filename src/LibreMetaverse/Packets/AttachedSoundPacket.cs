@@ -1,5 +1,4 @@
 using LibreMetaverse.StructuredData;
-using System;
 
 namespace LibreMetaverse.Packets
 {

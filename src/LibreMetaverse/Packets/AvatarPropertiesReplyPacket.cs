@@ -1,6 +1,4 @@
 using System;
-using System.Text;
-using System.Net.Sockets;
 
 using LibreMetaverse;
 using LibreMetaverse.Interfaces;

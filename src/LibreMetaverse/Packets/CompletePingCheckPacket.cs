@@ -1,6 +1,5 @@
 using System;
 using System.Text;
-using System.Buffers.Binary;
 using LibreMetaverse;
 using LibreMetaverse.Interfaces;
 using LibreMetaverse.StructuredData;

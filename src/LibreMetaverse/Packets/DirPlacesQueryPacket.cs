@@ -1,6 +1,5 @@
 #pragma warning disable 1591
 using System;
-using System.Buffers;
 using System.Text;
 using LibreMetaverse.StructuredData;
 namespace LibreMetaverse.Packets

@@ -4,12 +4,7 @@
 #pragma warning disable 0414
 
 using System;
-using System.Buffers;
-using System.Runtime.CompilerServices;
-using System.Net.Sockets;
 using System.Text;
-using System.IO.Compression;
-using System.Collections.Concurrent;
 using LibreMetaverse;
 using LibreMetaverse.StructuredData;
 using LibreMetaverse.Interfaces;

@@ -1,9 +1,6 @@
-using System;
 using System.Text;
-using System.Net.Sockets;
 using LibreMetaverse.StructuredData;
 using LibreMetaverse;
-using LibreMetaverse.Packets;
 
 namespace LibreMetaverse.Packets
 {

@@ -1,6 +1,5 @@
 using System;
 using System.Text;
-using System.Threading.RateLimiting;
 using LibreMetaverse;
 using LibreMetaverse.Interfaces;
 using LibreMetaverse.StructuredData;

@@ -1,7 +1,6 @@
 using System;
 using System.Text;
 using System.Collections.Generic;
-using System.Text.Json;
 using LibreMetaverse;
 using LibreMetaverse.StructuredData;
 using LibreMetaverse.Interfaces;

@@ -1,7 +1,6 @@
 using System.Text;
 using LibreMetaverse.StructuredData;
 using System;
-using Microsoft.Extensions.Logging;
 
 namespace LibreMetaverse.Packets
 {

@@ -2,7 +2,6 @@ using System;
 using System.Text;
 using LibreMetaverse;
 using LibreMetaverse.StructuredData;
-using LibreMetaverse.Interfaces;
 
 namespace LibreMetaverse.Packets
 {

@@ -1,9 +1,6 @@
 using System;
-using System.Buffers;
-using System.IO.Compression;
 using System.Text;
 using LibreMetaverse.StructuredData;
-using LibreMetaverse.Types;
 using LibreMetaverse.Interfaces;
 
 namespace LibreMetaverse.Packets

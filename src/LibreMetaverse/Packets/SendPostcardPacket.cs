@@ -1,6 +1,4 @@
 using System;
-using System.Text;
-using System.Buffers.Binary;
 using LibreMetaverse.Interfaces;
 using LibreMetaverse.StructuredData;
 

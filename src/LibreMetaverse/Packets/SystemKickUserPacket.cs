@@ -1,7 +1,6 @@
 using System;
 using System.Text;
 using System.Collections.Generic;
-using System.Threading.RateLimiting;
 using LibreMetaverse;
 using LibreMetaverse.Interfaces;
 using LibreMetaverse.StructuredData;

@@ -1,5 +1,4 @@
 #nullable enable
-using System;
 using System.Text;
 using LibreMetaverse.StructuredData;
 using LibreMetaverse.Interfaces;

@@ -1,7 +1,5 @@
 using System;
-using System.Text;
 using LibreMetaverse.StructuredData;
-using System.Buffers.Binary;
 using LibreMetaverse.Interfaces;
 
 namespace LibreMetaverse.Packets
