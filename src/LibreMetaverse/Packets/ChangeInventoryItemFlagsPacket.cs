@@ -197,23 +197,23 @@ namespace LibreMetaverse.Packets
                 }
 
                 var packetData = new byte[fixedLength + blockData + acksLength];
-                var headerLength = fixedData.Length;
-                Buffer.BlockCopy(fixedData, 0, packetData, 0, headerLength);
+                var offset = fixedData.Length;
+                Buffer.BlockCopy(fixedData, 0, packetData, 0, offset);
 
                 // Only the first packet carries the appended acks, clear the flag on the rest
                 if (datas.Count > 0)
                 { packetData[0] = (byte)(packetData[0] & ~Helpers.MSG_APPENDED_ACKS); }
 
-                packetData[headerLength++] = (byte)fullCount;
+                packetData[offset++] = (byte)fullCount;
 
                 for (i = blockCount; i < blockCount + fullCount; i++)
-                { InventoryData[i].ToBytes(packetData, ref headerLength); }
+                { InventoryData[i].ToBytes(packetData, ref offset); }
 
                 blockCount += fullCount;
 
                 if (acksLength > 0)
                 {
-                    Buffer.BlockCopy(acks, 0, packetData, headerLength, acksLength);
+                    Buffer.BlockCopy(acks, 0, packetData, offset, acksLength);
                     acksLength = 0;
                 }
 
