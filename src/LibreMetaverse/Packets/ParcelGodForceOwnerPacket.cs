@@ -51,13 +51,13 @@ namespace LibreMetaverse.Packets
             {
                 if (!PacketDecoder.TrySpecialDecode($"{_pktName}.{_blockName}.AgentID", AgentID, out var special))
                     _result.AppendFormat(
-                        $"{{0,30}}: {{1,-40}} [{{2}}]\n",
+                        "{0,30}: {1,-40} [{2}]\n",
                         "AgentID",
                         AgentID,
                         "UUID"); else _result.AppendLine(special);
                 if (!PacketDecoder.TrySpecialDecode($"{_pktName}.{_blockName}.SessionID", SessionID, out special))
                     _result.AppendFormat(
-                        $"{{0,30}}: {{1,-40}} [{{2}}]\n",
+                        "{0,30}: {1,-40} [{2}]\n",
                         "SessionID",
                         SessionID,
                         "UUID"); else { _result.AppendLine(special); }
@@ -108,13 +108,13 @@ namespace LibreMetaverse.Packets
             {
                 if (!PacketDecoder.TrySpecialDecode($"{_pktName}.{_blockName}.OwnerID", OwnerID, out var special))
                     _result.AppendFormat(
-                        $"{{0,30}}: {{1,-40}} [{{2}}]\n",
+                        "{0,30}: {1,-40} [{2}]\n",
                         "OwnerID",
                         OwnerID,
                         "UUID"); else _result.AppendLine(special);
                 if (!PacketDecoder.TrySpecialDecode($"{_pktName}.{_blockName}.LocalID", LocalID, out special))
                     _result.AppendFormat(
-                        $"{{0,30}}: {{1,-40}} [{{2}}]\n",
+                        "{0,30}: {1,-40} [{2}]\n",
                         "LocalID",
                         LocalID,
                         "int"); else { _result.AppendLine(special); }
