@@ -19,8 +19,6 @@ namespace MessagePack
 
     using global::LibreMetaverse.StructuredData;
 
-    using global::LibreMetaverse.Voice;
-
     using global::System;
 
     using global::System.Collections.Generic;
